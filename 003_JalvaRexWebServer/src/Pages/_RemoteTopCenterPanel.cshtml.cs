@@ -1,0 +1,60 @@
+using JalvaRex.Interface.DataTypes;
+
+namespace JalvaRex.WebServer.Pages
+{
+    /// <summary>
+    /// View model for the top center panel. GetCancelState is the same as in
+    /// _RemoteTopRightPanelModel, and the two must be kept in step.
+    /// </summary>
+    public class _RemoteTopCenterPanelModel
+    {
+        public enum CancelStateType
+        {
+            Off,
+            Scan,
+            Print
+        }
+
+        public RemoteStatus Status { get; set; }
+
+        /// <summary>
+        /// Picks which cancel control to show. While a print task is printing, it shows the print
+        /// cancel only in preview mode, or in set mode with no thumbnail session. Otherwise it
+        /// shows the scan cancel.
+        /// </summary>
+        public CancelStateType GetCancelState()
+        {
+            switch (Status.Control.Task)
+            {
+                case ControlStatus.TaskType.Scan:
+                    return Status.Control.State == ControlStatus.StateType.Idle ?
+                        CancelStateType.Off : CancelStateType.Scan;
+
+                case ControlStatus.TaskType.Print:
+                    switch (Status.Control.State)
+                    {
+                        case ControlStatus.StateType.Scan:
+                            return CancelStateType.Scan;
+
+                        case ControlStatus.StateType.Print:
+                            // && binds tighter than ||, so this reads PreviewMode || (SetMode &&
+                            // no session).
+                            if (Status.Control.PreviewMode || Status.Control.SetMode && string.IsNullOrEmpty(Status.Thumbnails.Session))
+                            {
+                                return CancelStateType.Print;
+                            }
+
+                            return CancelStateType.Scan;
+
+                        default:
+                            return CancelStateType.Off;
+                    }
+
+                default:
+                    return CancelStateType.Off;
+            }
+        }
+
+        public static string Controller = "_RemoteTopCenterPanel";
+    }
+}
