@@ -53,6 +53,14 @@ namespace JalvaRex.WebServer
         /// </summary>
         private static bool StartRunningMutex()
         {
+            bool isnew;
+            if (!OperatingSystem.IsWindows())
+            {
+                // Access control lists exist only on Windows; elsewhere the plain named mutex holds the name.
+                runningMutex = new System.Threading.Mutex(false, "JalvaRex.WebServer", out isnew);
+                return isnew;
+            }
+
             var mutexsecurity = new System.Security.AccessControl.MutexSecurity();
             // The rule denies every access to Everyone; it applies only to the newly created
             // mutex, and opening an existing one still reports it as not new.
@@ -61,7 +69,7 @@ namespace JalvaRex.WebServer
             mutexsecurity.AddAccessRule(mrule);
             // The mutex is kept in a static field so it lives as long as the process and the name
             // stays taken.
-            runningMutex = new System.Threading.Mutex(false, "JalvaRex.WebServer", out bool isnew, mutexsecurity);
+            runningMutex = System.Threading.MutexAcl.Create(false, "JalvaRex.WebServer", out isnew, mutexsecurity);
 
             return isnew;
         }

@@ -86,7 +86,7 @@ namespace JalvaRex.WebServer
                 options.Cookie.IsEssential = true;
             });
 
-            services.AddMvc();
+            services.AddMvc(options => options.EnableEndpointRouting = false);
             services.AddSingleton<IPC>(ipc);
             services.AddSingleton<PipeCommandFactory>(commandFactory);
         }

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
-using GalretiaLog;
+using CtxLog;
 using JalvaRex.DataTypes.CustomEventArgs;
 using Button = System.Windows.Controls.Button;
 

@@ -50,7 +50,7 @@ namespace JalvaRex.Dialogs
 					break;
 
 				default:
-					Log.WriteLine(Log.Level.Err, $"Unknown buttons: {button}");
+					Log.WriteLine(Log.Level.Error, $"Unknown buttons: {button}");
 					// An unknown button set is logged and then shown as a plain OK box.
 					goto case MessageBoxButton.OK;
 			}
@@ -106,7 +106,7 @@ namespace JalvaRex.Dialogs
 					break;
 
 				default:
-					Log.WriteLine(Log.Level.Err, $"Unknown buttons: {button}");
+					Log.WriteLine(Log.Level.Error, $"Unknown buttons: {button}");
 					this.Result = MessageBoxResult.Cancel;
 					break;
 			}
@@ -166,7 +166,7 @@ namespace JalvaRex.Dialogs
 					};
 
 				default:
-					Log.WriteLine(Log.Level.Err, $"Unknown buttons: {button}");
+					Log.WriteLine(Log.Level.Error, $"Unknown buttons: {button}");
 					goto case MessageBoxButton.OK;
 			}
 		}

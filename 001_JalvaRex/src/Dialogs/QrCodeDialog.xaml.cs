@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Media.Effects;
-using GS.GUI.Viewer.BaseControls.Authentication;
 using GS.Logic.OS;
 using JalvaRex.DataTypes;
 using JalvaRex.Helpers;

@@ -31,7 +31,7 @@ namespace JalvaRex.Dialogs
 
 			if (sharedState == null)
 			{
-				Log.WriteLine(Log.Level.Err, "sharedState == null");
+				Log.WriteLine(Log.Level.Error, "sharedState == null");
 				return;
 			}
 
@@ -70,7 +70,7 @@ namespace JalvaRex.Dialogs
 					break;
 
 				default:
-					Log.WriteLine(Log.Level.Err, $"Unsupported output type ({sharedState.Settings.Scan.Output})");
+					Log.WriteLine(Log.Level.Error, $"Unsupported output type ({sharedState.Settings.Scan.Output})");
 					// An unknown output type is logged and then gets the same group layout as file
 					// output.
 					goto case OutputType.File;

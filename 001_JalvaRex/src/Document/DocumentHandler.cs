@@ -11,7 +11,6 @@ using JalvaRex.DataTypes;
 using JalvaRex.Dialogs;
 using JalvaRex.ExtensionMethods;
 using JalvaRex.Helpers;
-using JalvaRex.Interface.Data;
 using JalvaRex.Properties;
 using JalvaRex.State;
 

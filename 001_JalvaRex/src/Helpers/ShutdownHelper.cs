@@ -2,7 +2,7 @@ using System.Diagnostics;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 
-using GalretiaLog;
+using CtxLog;
 
 namespace JalvaRex.Helpers
 {
@@ -25,7 +25,7 @@ namespace JalvaRex.Helpers
 		/// </summary>
 		public static void SuspendWindows([CallerMemberName] string memberName = "", [CallerFilePath] string sourceFilePath = "", [CallerLineNumber] int sourceLineNumber = 0)
 		{
-			Log.AlwaysWriteLine(Log.Level.TRC, "Called from " + Log.FormatCallerInfo(memberName, sourceFilePath, sourceLineNumber));
+			Log.AlwaysWriteLine(Log.Level.Trace, "Called from " + Log.FormatCallerInfo(memberName, sourceFilePath, sourceLineNumber));
 
 			// force false lets applications object to the suspend; the call returns without ending
 			// this program.
@@ -34,21 +34,21 @@ namespace JalvaRex.Helpers
 
 		public static void HibernateWindows([CallerMemberName] string memberName = "", [CallerFilePath] string sourceFilePath = "", [CallerLineNumber] int sourceLineNumber = 0)
 		{
-			Log.AlwaysWriteLine(Log.Level.TRC, "Called from " + Log.FormatCallerInfo(memberName, sourceFilePath, sourceLineNumber));
+			Log.AlwaysWriteLine(Log.Level.Trace, "Called from " + Log.FormatCallerInfo(memberName, sourceFilePath, sourceLineNumber));
 
 			Application.SetSuspendState(PowerState.Hibernate, force: false, disableWakeEvent: false);
 		}
 
 		public static void CloseProgram([CallerMemberName] string memberName = "", [CallerFilePath] string sourceFilePath = "", [CallerLineNumber] int sourceLineNumber = 0)
 		{
-			Log.AlwaysWriteLine(Log.Level.TRC, "Called from " + Log.FormatCallerInfo(memberName, sourceFilePath, sourceLineNumber));
+			Log.AlwaysWriteLine(Log.Level.Trace, "Called from " + Log.FormatCallerInfo(memberName, sourceFilePath, sourceLineNumber));
 
 			ShutdownApplication();
 		}
 
 		public static void ShutdownWindows([CallerMemberName] string memberName = "", [CallerFilePath] string sourceFilePath = "", [CallerLineNumber] int sourceLineNumber = 0)
 		{
-			Log.AlwaysWriteLine(Log.Level.TRC, "Called from " + Log.FormatCallerInfo(memberName, sourceFilePath, sourceLineNumber));
+			Log.AlwaysWriteLine(Log.Level.Trace, "Called from " + Log.FormatCallerInfo(memberName, sourceFilePath, sourceLineNumber));
 
 			// "/s /t 0" requests an immediate system shutdown; the application then exits itself
 			// instead of waiting to be terminated.

@@ -2,7 +2,7 @@ using System;
 using System.Windows.Controls;
 using System.Windows.Threading;
 
-using GalretiaLog;
+using CtxLog;
 
 namespace JalvaRex.Helpers
 {
@@ -18,7 +18,7 @@ namespace JalvaRex.Helpers
 		{
 			if (textBox == null)
 			{
-				Log.WriteLine(Log.Level.ERR, "textBox == null");
+				Log.WriteLine(Log.Level.Error, "textBox == null");
 				return;
 			}
 
@@ -33,7 +33,7 @@ namespace JalvaRex.Helpers
 		{
 			if (comboBox == null)
 			{
-				Log.WriteLine(Log.Level.ERR, "comboBox == null");
+				Log.WriteLine(Log.Level.Error, "comboBox == null");
 				return;
 			}
 

@@ -3,7 +3,7 @@ using System.Net.Http;
 using System.Threading.Tasks;
 using System.Windows;
 
-using GalretiaLog;
+using CtxLog;
 
 using JalvaRex.Dialogs;
 using JalvaRex.Properties;
@@ -51,11 +51,11 @@ namespace JalvaRex.Helpers
 				{
 					HttpResponseMessage response = await client.GetAsync(url).ConfigureAwait(true);
 
-					Log.WriteLine(Log.Level.TRC, $"IsSuccessStatusCode: {response.IsSuccessStatusCode}");
+					Log.WriteLine(Log.Level.Trace, $"IsSuccessStatusCode: {response.IsSuccessStatusCode}");
 
 					if (response.IsSuccessStatusCode == false)
 					{
-						Log.WriteLine(Log.Level.WRN, $"StatusCode: {response.StatusCode}");
+						Log.WriteLine(Log.Level.Warning, $"StatusCode: {response.StatusCode}");
 					}
 
 					return response.IsSuccessStatusCode;

@@ -1,6 +1,5 @@
-using GalretiaLog;
+using CtxLog;
 using JalvaRex.DataTypes;
-using JalvaRex.Events;
 using JalvaRex.State;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
-using GalretiaLog;
-using JalvaRex.DocumentStuff;
+using CtxLog;
 using JalvaRex.State;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using JalvaRex.DataTypes.Enums;
-using JalvaRex.Events;
 using JalvaRex.ExtensionMethods;
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-using GalretiaLog;
+using CtxLog;
 using JalvaRex.DataTypes;
 using JalvaRex.Properties;
 using System;

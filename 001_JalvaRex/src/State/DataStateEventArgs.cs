@@ -1,13 +1,9 @@
 using Ctx.Errors;
 using System;
+using JalvaRex.DataTypes.Enums;
 
 namespace JalvaRex.State
 {
-    /// <summary>
-    /// Kinds of state change a listener may be told about; each value names which part of the state
-    /// to reload.
-    /// </summary>
-    public enum UpdateType { Refresh, History, CurrentImage, ScanSetup, System, Bidir }
 
     public class SystemMenuEventArgs : EventArgs
     {
@@ -18,7 +14,6 @@ namespace JalvaRex.State
         #endregion Public Properties
     }
 
-    public enum SystemMenuButtonType { Minimize, Maximize, Restore, Close }
 
     #region HistoryEventArgs
 
@@ -36,7 +31,6 @@ namespace JalvaRex.State
         #endregion Public Properties
     }
 
-    public enum HistoryEventType { Undo, Redo, Index }
 
     #endregion HistoryEventArgs
 
@@ -58,7 +52,6 @@ namespace JalvaRex.State
 
     #region Zoom
 
-    public enum ZoomType { All, Selection }
 
     public class ZoomChangeEventArgs : EventArgs
     {
@@ -82,4 +75,19 @@ namespace JalvaRex.State
     }
 
     #endregion Zoom
+}
+
+namespace JalvaRex.DataTypes.Enums
+{
+    /// <summary>
+    /// Kinds of state change a listener may be told about; each value names which part of the state
+    /// to reload.
+    /// </summary>
+    public enum UpdateType { Refresh, History, CurrentImage, ScanSetup, System, Bidir }
+
+    public enum SystemMenuButtonType { Minimize, Maximize, Restore, Close }
+
+    public enum HistoryEventType { Undo, Redo, Index }
+
+    public enum ZoomType { All, Selection }
 }

@@ -96,7 +96,7 @@ namespace JalvaRex.WebServer.Pages
                     break;
 
                 default:
-                    Factory.CreateAndExecuteRemoteCommand(CommandType.MessageCustomButtonClicked, index);
+                    Factory.CreateAndExecuteRemoteCommand(CommandType.RemoteMessageClicked, index);
                     break;
             }
 
@@ -132,12 +132,12 @@ namespace JalvaRex.WebServer.Pages
             {
                 case 0:
                     //Delete and stay
-                    Factory.CreateAndExecuteRemoteCommand(CommandType.DeleteImage, path);
+                    Factory.CreateAndExecuteRemoteCommand(CommandType.RemoteDelete, path);
                     break;
 
                 case 1:
                     //Delete and scan
-                    Factory.CreateAndExecuteRemoteCommand(CommandType.DeleteAndRescanImage, path);
+                    Factory.CreateAndExecuteRemoteCommand(CommandType.RemoteRescan, path);
                     break;
             }
         }
@@ -147,14 +147,14 @@ namespace JalvaRex.WebServer.Pages
             // Button 0 is Delete and button 1 is Keep. Keep sends nothing.
             if (index == 0)
             {
-                Factory.CreateAndExecuteRemoteCommand(CommandType.ModeDeleteSet);
+                Factory.CreateAndExecuteRemoteCommand(CommandType.RemoteDeleteSet);
             }
         }
 
         private void HandleUnsupportedMultipageButtonClicked()
         {
             // Turns set mode off, the only response offered by the unsupported multipage warning.
-            Factory.CreateAndExecuteRemoteCommand(CommandType.ModeSet, false);
+            Factory.CreateAndExecuteRemoteCommand(CommandType.RemoteSetSetMode, false);
         }
         #endregion
 
@@ -171,7 +171,7 @@ namespace JalvaRex.WebServer.Pages
         public static string SettingPresetSelectedRoute { get { return "SettingPresetSelected"; } }
         public IActionResult OnGetSettingPresetSelected(string preset = "")
         {
-            SelectDropDownItem(CommandType.SettingPresetSelected, preset );
+            SelectDropDownItem(CommandType.RemoteSetPreset, preset );
 
             return RedirectToPage("/" + Controller);
         }
@@ -187,7 +187,7 @@ namespace JalvaRex.WebServer.Pages
         public static string SettingScannerSelectedRoute { get { return "SettingScannerSelected"; } }
         public IActionResult OnGetSettingScannerSelected(string scanner = "")
         {
-            SelectDropDownItem(CommandType.SettingScannerSelected, scanner);
+            SelectDropDownItem(CommandType.RemoteSetScanner, scanner);
 
             return RedirectToPage("/" + Controller);
         }
@@ -203,7 +203,7 @@ namespace JalvaRex.WebServer.Pages
         public static string SettingOutputSelectedRoute { get { return "SettingOutputSelected"; } }
         public IActionResult OnGetSettingOutputSelected(string output = "")
         {
-            SelectDropDownItem(CommandType.SettingOutputSelected, output);
+            SelectDropDownItem(CommandType.RemoteSetOutput, output);
 
             return RedirectToPage("/" + Controller);
         }
@@ -247,7 +247,7 @@ namespace JalvaRex.WebServer.Pages
         public IActionResult OnGetActionScanClicked()
         {
             // The pipe command is sent with an empty string argument.
-            Factory.CreateAndExecuteRemoteCommand(CommandType.ActionScanClicked, "");
+            Factory.CreateAndExecuteRemoteCommand(CommandType.RemoteScan, "");
 
             return RedirectToPage("/" + Controller);
         }
@@ -258,7 +258,7 @@ namespace JalvaRex.WebServer.Pages
         public static string ActionStopClickedRoute { get { return "ActionStopClicked"; } }
         public IActionResult OnGetActionStopClicked()
         {
-            Factory.CreateAndExecuteRemoteCommand(CommandType.ActionStopClicked, "");
+            Factory.CreateAndExecuteRemoteCommand(CommandType.RemoteCancel, "");
 
             return RedirectToPage("/" + Controller);
         }
@@ -269,7 +269,7 @@ namespace JalvaRex.WebServer.Pages
         public static string ActionPrintClickedRoute { get { return "ActionPrintClicked"; } }
         public IActionResult OnGetActionPrintClicked()
         {
-            Factory.CreateAndExecuteRemoteCommand(CommandType.ActionPrintClicked, "");
+            Factory.CreateAndExecuteRemoteCommand(CommandType.RemotePrint, "");
 
             return RedirectToPage("/" + Controller);
         }
@@ -280,7 +280,7 @@ namespace JalvaRex.WebServer.Pages
         public static string ModeBatchClickedRoute { get { return "ModeBatchClicked"; } }
         public IActionResult OnGetModeBatchClicked(bool enable)
         {
-            Factory.CreateAndExecuteRemoteCommand(CommandType.ModeBatch, enable);
+            Factory.CreateAndExecuteRemoteCommand(CommandType.RemoteSetBatchMode, enable);
 
             return RedirectToPage("/" + Controller);
         }
@@ -291,7 +291,7 @@ namespace JalvaRex.WebServer.Pages
         public static string ModePreviewClickedRoute { get { return "ModePreviewClicked"; } }
         public IActionResult OnGetModePreviewClicked(bool enable)
         {
-            Factory.CreateAndExecuteRemoteCommand(CommandType.ModePreview, enable);
+            Factory.CreateAndExecuteRemoteCommand(CommandType.RemoteSetPreviewMode, enable);
 
             return RedirectToPage("/" + Controller);
         }
@@ -302,7 +302,7 @@ namespace JalvaRex.WebServer.Pages
         public static string ModeSetClickedRoute { get { return "ModeSetClicked"; } }
         public IActionResult OnGetModeSetClicked(bool enable)
         {
-            Factory.CreateAndExecuteRemoteCommand(CommandType.ModeSet, enable);
+            Factory.CreateAndExecuteRemoteCommand(CommandType.RemoteSetSetMode, enable);
 
             return RedirectToPage("/" + Controller);
         }
@@ -360,7 +360,7 @@ namespace JalvaRex.WebServer.Pages
 
             // In a print task the title and texts use the file name without its extension, and
             // delete is always offered.
-            if (Status.Control.Task == ControlStatus.TaskType.Print)
+            if (Status.Control.Task == ControlStatus.TaskType.Copy)
             {
                 var row = System.IO.Path.GetFileNameWithoutExtension(Status.Thumbnails.Items[selectedIndex].Filename);
                 messageStatus.Title = string.Format(Properties.Resource.Remote_DeleteOrRescanTitle, row);

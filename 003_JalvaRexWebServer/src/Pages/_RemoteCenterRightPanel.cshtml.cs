@@ -25,7 +25,7 @@ namespace JalvaRex.WebServer.Pages
                 case ControlStatus.TaskType.Scan:
                     return Status.Thumbnails.Items[selectedIndex];
 
-                case ControlStatus.TaskType.Print:
+                case ControlStatus.TaskType.Copy:
                     if (Status.Control.SetMode)
                     {
                         return Status.Thumbnails.Items[selectedIndex];

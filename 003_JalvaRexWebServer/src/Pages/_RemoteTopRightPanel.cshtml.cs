@@ -26,16 +26,16 @@ namespace JalvaRex.WebServer.Pages
             switch (Status.Control.Task)
             {
                 case ControlStatus.TaskType.Scan:
-                    return Status.Control.State == ControlStatus.StateType.Idle ?
+                    return Status.Control.State == ControlStatus.StateType.Passive ?
                         CancelStateType.Off : CancelStateType.Scan;
 
-                case ControlStatus.TaskType.Print:
+                case ControlStatus.TaskType.Copy:
                     switch (Status.Control.State)
                     {
-                        case ControlStatus.StateType.Scan:
+                        case ControlStatus.StateType.Importing:
                             return CancelStateType.Scan;
 
-                        case ControlStatus.StateType.Print:
+                        case ControlStatus.StateType.Exporting:
                             // && binds tighter than ||, so this reads PreviewMode || (SetMode &&
                             // no session).
                             if (Status.Control.PreviewMode || Status.Control.SetMode && string.IsNullOrEmpty(Status.Thumbnails.Session))

@@ -25,7 +25,7 @@ namespace JalvaRex.WebServer.Utilities
 
         private static RemoteStatus GetStatus(PipeCommandFactory Factory)
         {
-            var response = Factory.CreateAndExecuteRemoteCommand(CommandType.GetStatus);
+            var response = Factory.CreateAndExecuteRemoteCommand(CommandType.RemoteGetInfo);
 
             if (response.OK)
             {

@@ -6,10 +6,9 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
 
-using GalretiaLog;
+using CtxLog;
 using JalvaRex.DataTypes;
 using JalvaRex.DataTypes.Enums;
-using JalvaRex.Panels.DataTypes;
 using JalvaRex.ExtensionMethods;
 using JalvaRex.PropertyInterface.ResultTypes;
 using JalvaRex.Dialogs;

@@ -1,7 +1,6 @@
-using GalretiaLog;
+using CtxLog;
 using JalvaRex.DataTypes;
 using JalvaRex.DataTypes.Enums;
-using JalvaRex.Panels.DataTypes;
 using JalvaRex.ExtensionMethods;
 using JalvaRex.PropertyInterface.ResultTypes;
 using System;

@@ -1,9 +1,8 @@
-using GalretiaLog;
+using CtxLog;
 using JalvaRex.Dialogs;
 using JalvaRex.DataTypes;
 using JalvaRex.Settings;
 using JalvaRex.DataTypes.Enums;
-using JalvaRex.Panels.DataTypes;
 using JalvaRex.ExtensionMethods;
 using JalvaRex.Helpers;
 using System;

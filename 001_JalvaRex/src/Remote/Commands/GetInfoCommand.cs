@@ -1,4 +1,4 @@
-using GalretiaLog;
+using CtxLog;
 using JalvaRex.Dialogs;
 using JalvaRex.DataTypes;
 using JalvaRex.DataTypes.CustomEventArgs;

@@ -1,4 +1,3 @@
-using AMS.Profile;
 using JalvaRex.DataTypes;
 using JalvaRex.DataTypes.Enums;
 using JalvaRex.ExtensionMethods;
