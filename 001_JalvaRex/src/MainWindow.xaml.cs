@@ -342,8 +342,8 @@ namespace JalvaRex
             // check for software updates
             autoUpdate.CheckForUpdate();
 
-            // check for valid product key
-            isSerialValid = commandLineArguments.DemoMode || ProductRegistrationDialog.HandleRegistration();
+            // check for valid product key; demo mode starts behind the same check
+            isSerialValid = ProductRegistrationDialog.HandleRegistration();
 
             // show PIP dialog on first run
             if (sharedState.Settings.System.AllowPip == null)
