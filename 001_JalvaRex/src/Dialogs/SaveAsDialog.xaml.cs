@@ -100,11 +100,11 @@ namespace JalvaRex.Dialogs
             String ext =
                 Path.GetExtension(this.currentPath);
 
-            // First throws if no known file type has this extension. The Browse filters limit
-            // choices to these same extensions.
+            // First throws if no known file type has this extension, in any case. The Browse
+            // filters limit choices to these same extensions.
             FileType newType =
                 EntryCollectionHelper.GetFileTypeCollection()
-                .First(x => x.Value.Extension() == ext).Value;
+                .First(x => string.Equals(x.Value.Extension(), ext, StringComparison.OrdinalIgnoreCase)).Value;
 
             if (
                 this.currentFileType == newType &&

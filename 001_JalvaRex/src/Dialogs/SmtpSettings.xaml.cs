@@ -98,7 +98,8 @@ namespace JalvaRex.Dialogs
         Port = this.SmtpPort,
         UseSsl = this.SmtpSslCheckBox.IsChecked.Value,
         User = this.SmtpUserTextBox.Text,
-        Password = this.SmtpPasswordTextBox.Password
+        Password = this.SmtpPasswordTextBox.Password,
+        SizeLimit = this.SizeLimit
       };
     }
 

@@ -197,10 +197,8 @@ namespace JalvaRex.ExtensionMethods
 	            : settings.Folder;
             
             {
-                // The separator check tests settings.Folder even when the temp folder is used, so
-                // the temp path only gets a backslash if Folder lacks one.
-                if (settings.Folder.Last() != '/' &&
-                    settings.Folder.Last() != '\\')
+                if (folder.Last() != '/' &&
+                    folder.Last() != '\\')
                 {
                     folder += "\\";
                 }

@@ -89,7 +89,7 @@ namespace JalvaRex.Panels
 
         private void ReleaseNotesMenuItem_Click(object sender, RoutedEventArgs e)
         {
-            Process.Start(Path.Combine(PathHelper.GetProgramPath(), "readme.htm"));
+            Process.Start(new ProcessStartInfo(Path.Combine(PathHelper.GetProgramPath(), "readme.htm")) { UseShellExecute = true });
         }
 
         private async void OnlineHelpMenuItem_Click(object sender, RoutedEventArgs e)

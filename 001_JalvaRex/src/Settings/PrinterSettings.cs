@@ -45,8 +45,7 @@ namespace JalvaRex.Settings
 		};
 
 		/// <summary>
-		/// CompensateForMargins is not copied, so a clone always has it false; equality ignores it
-		/// too.
+		/// Equality ignores CompensateForMargins.
 		/// </summary>
 		public object Clone()
 		{
@@ -57,7 +56,8 @@ namespace JalvaRex.Settings
 				PaperSource = PaperSource,
 				MediaType = MediaType,
 				Copies = Copies,
-				Quality = Quality
+				Quality = Quality,
+				CompensateForMargins = CompensateForMargins
 			};
 		}
 
@@ -70,7 +70,7 @@ namespace JalvaRex.Settings
 			if (MediaSelection != other.MediaSelection) return false;
 			// Only the field belonging to the chosen selection method is compared; the unused one
 			// may differ freely.
-			if (MediaSelection == MediaSelectionMethod.PaperSource && PaperSource != other.PaperSource) return false;
+			if (MediaSelection == MediaSelectionMethod.Source && PaperSource != other.PaperSource) return false;
 			if (MediaSelection == MediaSelectionMethod.Media && MediaType != other.MediaType) return false;
 
 			if (Copies != other.Copies) return false;

@@ -57,10 +57,7 @@ namespace JalvaRex.Panels.Settings
 				GammaTextBox.Text = text;
 			}
 
-			// The slider value is truncated to an int before comparing with the double gamma, so
-			// for fractional gamma such as 1.5 this test is true on every refresh and the slider
-			// is reassigned each time.
-			if ((int)GammaSlider.Value != SharedState.Settings.Preview.Image.Gamma)
+			if (GammaSlider.Value != SharedState.Settings.Preview.Image.Gamma)
 			{
 				GammaSlider.Value = SharedState.Settings.Preview.Image.Gamma;
 			}

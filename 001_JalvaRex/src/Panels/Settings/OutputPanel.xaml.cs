@@ -135,16 +135,13 @@ namespace JalvaRex.Panels.Settings
             switch (SharedState.Settings.Scan.Output)
             {
                 case OutputType.File:
-                    // The boxed SelectedValue is an int, so comparing it with the enum value never
-                    // matches. In these branches the guard always passes and SelectedValue is
-                    // reassigned.
-                    if (!SpecialEntry.File.Equals(OutputComboBox.SelectedValue))
+                    if (!((int)SpecialEntry.File).Equals(OutputComboBox.SelectedValue))
                     {
                         OutputComboBox.SelectedValue = (int)SpecialEntry.File;
                     }
                     break;
                 case OutputType.Email:
-                    if (!SpecialEntry.Email.Equals(OutputComboBox.SelectedValue))
+                    if (!((int)SpecialEntry.Email).Equals(OutputComboBox.SelectedValue))
                     {
                         OutputComboBox.SelectedValue = (int)SpecialEntry.Email;
                     }

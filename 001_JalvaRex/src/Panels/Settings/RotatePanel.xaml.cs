@@ -1,5 +1,6 @@
 using JalvaRex.DataTypes;
 using JalvaRex.DataTypes.Enums;
+using JalvaRex.ExtensionMethods;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -81,16 +82,13 @@ namespace JalvaRex.Panels.Settings
         }
 
         /// <summary>
-        /// Announces the change using the display text of the selected entry rather than the raw
+        /// Announces the change using the display text of the new rotation rather than the raw
         /// enum value.
         /// </summary>
         private void SendSettingsUpdated()
         {
-            // Formatted Data
-            var selectedEntry = (ValueTextEntry<Rotation>)RotationComboBox.SelectedItem;
-
             // Send new settings
-            SharedState.Update.SendSettingsUpdated(UpdateType.CurrentImage, Properties.Resources.RotatePanel_Label ?? "", selectedEntry.Text);
+            SharedState.Update.SendSettingsUpdated(UpdateType.CurrentImage, Properties.Resources.RotatePanel_Label ?? "", SharedState.Settings.Preview.Image.Rotation.Text());
         }
     }
 }

@@ -30,7 +30,7 @@ namespace JalvaRex.Panels.Settings
 
 			QualitySlider.TickFrequency = 1;
 			QualitySlider.SmallChange = 1;
-			QualitySlider.SmallChange = 1;
+			QualitySlider.LargeChange = 1;
 
 			typingAssistant = new TypingAssistant(QualityTextBox);
 

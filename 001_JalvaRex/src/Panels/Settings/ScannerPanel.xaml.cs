@@ -109,9 +109,7 @@ namespace JalvaRex.Panels.Settings
             
 
             scannerIndex = System.Math.Max(SharedState.ScannerInterface.FirstAllowedScanner, scannerIndex);
-            // The upper bound is Count, not Count - 1, so an index equal to Count can reach
-            // SelectScanner, which rejects it.
-            scannerIndex = System.Math.Min(scannerIndex, Scanners.Hardcoded.Count);
+            scannerIndex = System.Math.Min(scannerIndex, Scanners.Hardcoded.Count - 1);
 
             // The boxed SelectedValue is compared first so an unchanged selection raises no
             // SelectionChanged and no second SelectScanner call.

@@ -44,6 +44,10 @@ namespace JalvaRex.PropertyInterface.PropertyTypes
                 case ScannerModel.ProPlus:
                 case ScannerModel.XL:
                 case ScannerModel.XLPlus:
+                case ScannerModel.SCExpress:
+                case ScannerModel.SG:
+                case ScannerModel.SCMfp:
+                case ScannerModel.Demo:
                     return true;
                 // Unrecognized models are logged and hidden rather than offered.
                 default:
