@@ -861,7 +861,7 @@ namespace JalvaRex
         {
             // A multipage document cannot be saved in a single-page format. Printing does not
             // depend on the file type.
-            if (sharedState.Settings.Scan.Output == OutputType.Save && !sharedState.Settings.Scan.File.FileType.SupportsMultipage())
+            if (sharedState.Settings.Scan.Output == OutputType.File && !sharedState.Settings.Scan.File.FileType.SupportsMultipage())
             {
                 StyledMessageBox.Show(Properties.Resources.DocumentPanel_InvalidFormatText,
                     Properties.Resources.DocumentPanel_InvalidFormatTitle);
@@ -871,7 +871,7 @@ namespace JalvaRex
             userCancel = false;
             // The same handler serves both Save and Print. The progress panel shows whichever
             // applies.
-            UpdateState(sharedState.Settings.Scan.Output == OutputType.Save ? ActionState.Saving : ActionState.Printing);
+            UpdateState(sharedState.Settings.Scan.Output == OutputType.File ? ActionState.Saving : ActionState.Printing);
 
             try
             {

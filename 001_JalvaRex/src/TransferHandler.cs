@@ -396,7 +396,7 @@ namespace JalvaRex
                         // Single-page file output is tracked as a document page only for remote
                         // display. Otherwise CurrentPage is a plain Page built from the writer's
                         // output path.
-                        state.DocumentHandler.Mode = state.Settings.System.RemoteEnabled ? DocumentMode.Track : DocumentMode.None;
+                        state.DocumentHandler.Mode = state.Settings.System.RemoteEnabled ? DocumentMode.Track : DocumentMode.Off;
 
                         if (state.DocumentHandler.Mode == DocumentMode.Track)
                         {
@@ -447,9 +447,9 @@ namespace JalvaRex
 
         private void SetupTrackLatest(SharedState state, ref ThumbnailWriterOptions options)
         {
-            // Pages are tracked only when remote display is enabled. Otherwise the mode is None
+            // Pages are tracked only when remote display is enabled. Otherwise the mode is Off
             // and no page is added.
-            state.DocumentHandler.Mode = state.Settings.System.RemoteEnabled ? DocumentMode.TrackLatest : DocumentMode.None;
+            state.DocumentHandler.Mode = state.Settings.System.RemoteEnabled ? DocumentMode.TrackLatest : DocumentMode.Off;
 
             if (state.DocumentHandler.Mode == DocumentMode.TrackLatest)
             {
@@ -516,7 +516,7 @@ namespace JalvaRex
                     }
                     else
                     {
-                        if (state.DocumentHandler.Mode != DocumentMode.None)
+                        if (state.DocumentHandler.Mode != DocumentMode.Off)
                         {
                             // The page's old image and thumbnail are deleted before the new output
                             // is written to the same path.

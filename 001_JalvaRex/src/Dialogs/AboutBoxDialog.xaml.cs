@@ -28,10 +28,10 @@ namespace JalvaRex.Dialogs
 
             CtxRegistryInfoProduct product = CtxRegistryInfoModule.JalvaRex;
 
-            sb.AppendLine( Resources.AboutBoxDialog_SoftwareVersion + ": " +
+            sb.AppendLine( Properties.Resources.AboutBoxDialog_SoftwareVersion + ": " +
                 product.Version + " build " + product.InstallBuild );
 
-            sb.AppendLine( Resources.AboutBoxDialog_FirmwareVersion + ": " +
+            sb.AppendLine( Properties.Resources.AboutBoxDialog_FirmwareVersion + ": " +
                 sharedState.ScannerInterface.FirmwareVersion );
 
             return sb.ToString();
@@ -72,7 +72,7 @@ namespace JalvaRex.Dialogs
         // readers, and navigation aids.
         public override List< string > GetRemoteTexts()
         {
-            List< string > remoteTexts = new List< string > { Resources.AboutBoxDialog_Title };
+            List< string > remoteTexts = new List< string > { Properties.Resources.AboutBoxDialog_Title };
             // AppendLine ends each line with Environment.NewLine, so splitting on both '\r' and
             // '\n' with empty entries removed turns the summary into one string per version line;
             // with no line breaks the whole text stays a single entry.

@@ -32,13 +32,13 @@ namespace JalvaRex.Dialogs
 			// still lets the caller proceed.
 			this.freeTrial = daysLeft > 0;
 
-			this.DaysLeftLabel.Content = string.Format(Culture.UICulture, Resources.ProductRegistrationDialog_DaysLeftLabel, daysLeft);
+			this.DaysLeftLabel.Content = string.Format(Culture.UICulture, Properties.Resources.ProductRegistrationDialog_DaysLeftLabel, daysLeft);
 
 			// While trial days remain, cancelling only defers registration, so the button is
 			// relabelled to say so.
 			if (daysLeft > 0)
 			{
-				this.CancelButton.Content = Resources.Button_Postpone;
+				this.CancelButton.Content = Properties.Resources.Button_Postpone;
 			}
 		}
 
@@ -85,13 +85,13 @@ namespace JalvaRex.Dialogs
 
 			if (!valid)
 			{
-				StyledMessageBox.Show(this, Resources.ProductRegistrationDialog_InvalidSerial);
+				StyledMessageBox.Show(this, Properties.Resources.ProductRegistrationDialog_InvalidSerial);
 				return;
 			}
 
 			if (!this.RegisterSerial(serial))
 			{
-				StyledMessageBox.Show(this, Resources.ProductRegistrationDialog_ErrorWritingSerial);
+				StyledMessageBox.Show(this, Properties.Resources.ProductRegistrationDialog_ErrorWritingSerial);
 				return;
 			}
 
@@ -145,7 +145,7 @@ namespace JalvaRex.Dialogs
 		{
 			return new List<string>
 			{
-				Resources.ProductRegistrationDialog_Title,
+				Properties.Resources.ProductRegistrationDialog_Title,
 				(string) this.DaysLeftLabel.Content
 			};
 		}

@@ -77,7 +77,7 @@ public partial class QrCodeDialog : BaseDialogWindow
     {
         List<string> list = new()
         {
-            Resources.QrCodeDialog_Title
+            Properties.Resources.QrCodeDialog_Title
         };
 
         list.AddRange(DescriptionTextBlock.Text.Split("\r\n".ToCharArray(), StringSplitOptions.RemoveEmptyEntries));

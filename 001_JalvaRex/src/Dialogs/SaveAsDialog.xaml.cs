@@ -309,6 +309,21 @@ namespace JalvaRex.Dialogs
         }
 
         /// <summary>
+        /// Fills the combo box with the entries, their values boxed so one list serves every
+        /// compression enum (OK casts the selected value back), and selects the current value.
+        /// </summary>
+        private void UpdateCompressionEntries<T>(IEnumerable<ValueTextEntry<T>> entries, T current)
+        {
+            this.CompressionEntries.Clear();
+            foreach (ValueTextEntry<T> entry in entries)
+            {
+                this.CompressionEntries.Add(new ValueTextEntry<object> { Value = entry.Value, Text = entry.Text });
+            }
+
+            this.CompressionComboBox.SelectedValue = current;
+        }
+
+        /// <summary>
         /// Writes the chosen path and type into shared settings, then stores only the compression
         /// setting that matches the visible control. Settings for the other formats stay as they
         /// were.

@@ -37,7 +37,7 @@ namespace JalvaRex.Dialogs
 
 			if (rename)
 			{
-				this.TitleLabel.Content = Resources.SavePresetDialog_RenameTitle;
+				this.TitleLabel.Content = Properties.Resources.SavePresetDialog_RenameTitle;
 			}
 
 			// Names are lowered with the neutral culture so the duplicate checks on OK ignore
@@ -151,11 +151,11 @@ namespace JalvaRex.Dialogs
 			// only after the user confirms with OK.
 			if (predefinedPresetNames.Contains(presetNameLower))
 			{
-				StyledMessageBox.Show(Resources.SavePresetDialog_PredefinedAlreadyExistsText, Resources.SavePresetDialog_AlreadyExistsTitle);
+				StyledMessageBox.Show(Properties.Resources.SavePresetDialog_PredefinedAlreadyExistsText, Properties.Resources.SavePresetDialog_AlreadyExistsTitle);
 				return;
 			}
 
-			if (this.customPresetNames.Contains(presetNameLower) && StyledMessageBox.Show(Resources.SavePresetDialog_CustomAlreadyExistsText, Resources.SavePresetDialog_AlreadyExistsTitle, MessageBoxButton.OKCancel) != MessageBoxResult.OK)
+			if (this.customPresetNames.Contains(presetNameLower) && StyledMessageBox.Show(Properties.Resources.SavePresetDialog_CustomAlreadyExistsText, Properties.Resources.SavePresetDialog_AlreadyExistsTitle, MessageBoxButton.OKCancel) != MessageBoxResult.OK)
 			{
 				return;
 			}

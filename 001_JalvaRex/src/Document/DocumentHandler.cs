@@ -8,6 +8,7 @@ using GS.Logic.IO.FileSystem;
 using GS.Logic.TaskWrapper.File.Pdf;
 using GS.Logic.TaskWrapper.TaskEngine;
 using JalvaRex.DataTypes;
+using Enums = JalvaRex.DataTypes.Enums;
 using JalvaRex.Dialogs;
 using JalvaRex.ExtensionMethods;
 using JalvaRex.Helpers;
@@ -68,7 +69,7 @@ public class DocumentHandler
                     break;
                 case DocumentMode.Track:
                 case DocumentMode.TrackLatest:
-                case DocumentMode.View:
+                case DocumentMode.Multipage:
                     // Each change of mode gets a fresh, uniquely named folder, so files from an
                     // earlier set cannot collide with the new one.
                     WorkingDirectory = Path.Combine(PathHelper.GetTempPath(true), string.Format("Set_{0:N}", Guid.NewGuid()));
@@ -221,7 +222,7 @@ public class DocumentHandler
         switch (state.Settings.Scan.Output)
         {
             case OutputType.File:
-            case OutputType.Folder:
+            case OutputType.Email:
                 if (UnsavedChangesDialog.ShowCloseMultipage(state) != MessageBoxResult.OK)
                     return false;
                 break;

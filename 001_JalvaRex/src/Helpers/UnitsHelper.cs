@@ -11,7 +11,7 @@ namespace JalvaRex.Helpers
         /// <summary>
         /// Input is in 1/1200 inch units; for example 1200 gives 1 inch or 25.4 mm.
         /// </summary>
-        public static float ToUnits(float input, Units units)
+        public static float ToUnits(this float input, Units units)
         {
             switch (units)
             {

@@ -1,5 +1,6 @@
 using CtxLog;
 using JalvaRex.DataTypes;
+using JalvaRex.DataTypes.Enums;
 using JalvaRex.Dialogs;
 using JalvaRex.Document;
 using JalvaRex.ExtensionMethods;

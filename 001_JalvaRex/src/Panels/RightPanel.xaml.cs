@@ -79,7 +79,7 @@ namespace JalvaRex.Panels
             // nothing is applied.
             if (!SharedState.ScannerInterface.IsColorScanner && SharedState.Settings.Preview.Image.ColorMode.IsColorGroup())
             {
-                StyledMessageBox.Show(Resources.RightPanel_ColorNotAllowedText, Resources.RightPanel_InvalidSetting);
+                StyledMessageBox.Show(Properties.Resources.RightPanel_ColorNotAllowedText, Properties.Resources.RightPanel_InvalidSetting);
                 return false;
             }
 

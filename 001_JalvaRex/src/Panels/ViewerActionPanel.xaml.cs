@@ -246,7 +246,7 @@ namespace JalvaRex.Panels
 					break;
 
 				case OutputType.Email:
-				case OutputType.Print:
+				case OutputType.Printer:
 					message = Properties.Resources.ViewerActionPanel_ConfirmDeleteMultipageText;
 					break;
 

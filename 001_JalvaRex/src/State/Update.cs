@@ -74,7 +74,7 @@ namespace JalvaRex.State
 		/// </summary>
 		public Dispatcher Dispatcher { get; set; }
 
-		public void SendSettingsUpdated(UpdateType updateType, string id, string newValue)
+		public void SendSettingsUpdated(UpdateType updateType, string id = "", string newValue = "")
 		{
 			if (Dispatcher is null) return;
 

@@ -53,7 +53,7 @@ namespace JalvaRex.Panels.Settings
                 SharedState.Settings.Scan.Scan.Batch = BatchCheckBox.IsChecked.Value;
                 SharedState.Update.SendSettingsUpdated(
                     UpdateType.ScanSetup,
-                    Resources.BatchPanel_Label ?? "",
+                    Properties.Resources.BatchPanel_Label ?? "",
                     SharedState.Settings.Scan.Scan.Batch.OnOffText());
             }
         }

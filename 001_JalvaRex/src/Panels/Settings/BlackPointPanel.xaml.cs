@@ -1,3 +1,4 @@
+using JalvaRex.DataTypes;
 using JalvaRex.DataTypes.Enums;
 using JalvaRex.ExtensionMethods;
 using JalvaRex.Helpers;
@@ -60,7 +61,7 @@ namespace JalvaRex.Panels.Settings
                 BlackPointSlider.Value = SharedState.Settings.Preview.Image.BlackPoint;
 
             // Visibility
-            Visibility = SharedState.Settings.Preview.Image.BwPointMethod == ApplicationMethod.Manual && !SharedState.Settings.Preview.Image.ColorMode.IsBwThresholdGroup() ? Visibility.Visible : Visibility.Collapsed;
+            Visibility = SharedState.Settings.Preview.Image.BwPointMethod == BwPointMethod.Manual && !SharedState.Settings.Preview.Image.ColorMode.IsBwThresholdGroup() ? Visibility.Visible : Visibility.Collapsed;
 
             // Controls
             var update = SharedState.Settings.Preview.Image.BlackPoint != SharedState.Settings.Reset.Image.BlackPoint;
@@ -117,7 +118,7 @@ namespace JalvaRex.Panels.Settings
         {
             // The value is formatted with the current culture, while the text box uses
             // Culture.UICulture.
-            SharedState.Update.SendSettingsUpdated(UpdateType.CurrentImage, Resources.BlackPointPanel_Label ?? "", string.Format("{0}", SharedState.Settings.Preview.Image.BlackPoint));
+            SharedState.Update.SendSettingsUpdated(UpdateType.CurrentImage, Properties.Resources.BlackPointPanel_Label ?? "", string.Format("{0}", SharedState.Settings.Preview.Image.BlackPoint));
         }
     }
 }

@@ -68,7 +68,7 @@ namespace JalvaRex.Panels.Settings
         /// </summary>
         private void SendSettingsUpdated()
         {
-            SharedState.Update.SendSettingsUpdated(UpdateType.CurrentImage, Resources.BlackWhitePointMethodPanel_Label ?? "", $"{SharedState.Settings.Preview.Image.BwPointMethod}");
+            SharedState.Update.SendSettingsUpdated(UpdateType.CurrentImage, Properties.Resources.BlackWhitePointMethodPanel_Label ?? "", $"{SharedState.Settings.Preview.Image.BwPointMethod}");
         }
     }
 }

@@ -128,7 +128,7 @@ namespace JalvaRex.Panels.Settings
 
         private void SendSettingsUpdated()
         {
-            SharedState.Update.SendSettingsUpdated(UpdateType.CurrentImage, $"{Resources.BwAdaptive2006Panel_Label}",
+            SharedState.Update.SendSettingsUpdated(UpdateType.CurrentImage, $"{Properties.Resources.BwAdaptive2006Panel_Label}",
                 $"{SharedState.Settings.Preview.Image.BwAdaptiveLevel2006}");
         }
 

@@ -127,7 +127,7 @@ namespace JalvaRex.Panels.Settings
 
         private void SendSettingsUpdated()
         {
-            SharedState.Update.SendSettingsUpdated(UpdateType.CurrentImage, $"{Resources.BwAdaptive2012Panel_Label}",
+            SharedState.Update.SendSettingsUpdated(UpdateType.CurrentImage, $"{Properties.Resources.BwAdaptive2012Panel_Label}",
                 $"{SharedState.Settings.Preview.Image.BwAdaptiveLevel2012}");
         }
 

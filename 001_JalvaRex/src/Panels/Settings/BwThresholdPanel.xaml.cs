@@ -122,7 +122,7 @@ namespace JalvaRex.Panels.Settings
 		private void SendSettingsUpdated()
 		{
 			// The label falls back to an empty string when the resource is missing.
-			SharedState.Update.SendSettingsUpdated(UpdateType.CurrentImage, Resources.BwThresholdPanel_Label ?? "", $"{SharedState.Settings.Preview.Image.BwThreshold}");
+			SharedState.Update.SendSettingsUpdated(UpdateType.CurrentImage, Properties.Resources.BwThresholdPanel_Label ?? "", $"{SharedState.Settings.Preview.Image.BwThreshold}");
 		}
 	}
 }

@@ -40,7 +40,7 @@ namespace JalvaRex.Panels.Settings
             {
                 SharedState.Settings.Scan.ColorManagement.Enabled = EnableColorManagementCheckBox.IsChecked.GetValueOrDefault();
                 // The update text is the Yes/No form of the new flag, sent as a scan setup change.
-                SharedState.Update.SendSettingsUpdated(UpdateType.ScanSetup, Resources.ColorManagementPanel_Label ?? "", SharedState.Settings.Scan.ColorManagement.Enabled.YesNoText());
+                SharedState.Update.SendSettingsUpdated(UpdateType.ScanSetup, Properties.Resources.ColorManagementPanel_Label ?? "", SharedState.Settings.Scan.ColorManagement.Enabled.YesNoText());
             }
         }
     }

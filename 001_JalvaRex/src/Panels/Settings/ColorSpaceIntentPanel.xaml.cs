@@ -46,7 +46,7 @@ namespace JalvaRex.Panels.Settings
             {
                 SharedState.Settings.Scan.ColorManagement.ColorSpaceIntent = (ColorSpaceIntent)ColorSpaceIntentComboBox.SelectedValue;
                 // The update text is the display text of the chosen intent, not the enum name.
-                SharedState.Update.SendSettingsUpdated(UpdateType.ScanSetup, Resources.ColorSpaceIntentPanel_Label ?? "", SharedState.Settings.Scan.ColorManagement.ColorSpaceIntent.Text());
+                SharedState.Update.SendSettingsUpdated(UpdateType.ScanSetup, Properties.Resources.ColorSpaceIntentPanel_Label ?? "", SharedState.Settings.Scan.ColorManagement.ColorSpaceIntent.Text());
             }
         }
     }

@@ -53,7 +53,7 @@ namespace JalvaRex.Panels.Settings
 				SharedState.Settings.Scan.Printer.CompensateForMargins = AccountForPrinterMargins.IsChecked.Value;
 				// Margin compensation is announced as a scan setup change, with the value shown as
 				// yes or no text.
-				SharedState.Update.SendSettingsUpdated(UpdateType.ScanSetup, Resources.CompensateForPrinterMarginsPanel_Label ?? "", SharedState.Settings.Scan.Printer.CompensateForMargins.YesNoText());
+				SharedState.Update.SendSettingsUpdated(UpdateType.ScanSetup, Properties.Resources.CompensateForPrinterMarginsPanel_Label ?? "", SharedState.Settings.Scan.Printer.CompensateForMargins.YesNoText());
 			}
 		}
 	}

@@ -96,7 +96,7 @@ namespace JalvaRex.Panels.Settings
 			if (SharedState.Settings.Scan.Printer.Copies != copies)
 			{
 				SharedState.Settings.Scan.Printer.Copies = copies;
-				SharedState.Update.SendSettingsUpdated(UpdateType.ScanSetup, Resources.CopiesPanel_Label ?? "", $"{copies}");
+				SharedState.Update.SendSettingsUpdated(UpdateType.ScanSetup, Properties.Resources.CopiesPanel_Label ?? "", $"{copies}");
 			}
 		}
 	}

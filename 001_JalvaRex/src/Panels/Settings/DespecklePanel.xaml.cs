@@ -124,7 +124,7 @@ namespace JalvaRex.Panels.Settings
         private void SendSettingsUpdated()
         {
             SharedState.Update.SendSettingsUpdated(DataTypes.Enums.UpdateType.CurrentImage,
-                $"{Resources.DespecklePanel_Label}",
+                $"{Properties.Resources.DespecklePanel_Label}",
                 $"{SharedState.Settings.Preview.Image.Despeckle}");
         }
 

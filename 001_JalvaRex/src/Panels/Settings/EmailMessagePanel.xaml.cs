@@ -50,7 +50,7 @@ namespace JalvaRex.Panels.Settings
             if (SharedState.Settings.Scan.Email.Message != MessageTextBox.Text)
             {
                 SharedState.Settings.Scan.Email.Message = MessageTextBox.Text;
-                SharedState.Update.SendSettingsUpdated(UpdateType.ScanSetup, Resources.EmailMessagePanel_Label ?? "", SharedState.Settings.Scan.Email.Message);
+                SharedState.Update.SendSettingsUpdated(UpdateType.ScanSetup, Properties.Resources.EmailMessagePanel_Label ?? "", SharedState.Settings.Scan.Email.Message);
             }
         }
     }

@@ -50,7 +50,7 @@ namespace JalvaRex.Panels.Settings
             if (SharedState.Settings.Scan.Email.Subject != SubjectTextBox.Text)
             {
                 SharedState.Settings.Scan.Email.Subject = SubjectTextBox.Text;
-                SharedState.Update.SendSettingsUpdated(UpdateType.ScanSetup, Resources.EmailSubjectPanel_Label ?? "", SharedState.Settings.Scan.Email.Subject);
+                SharedState.Update.SendSettingsUpdated(UpdateType.ScanSetup, Properties.Resources.EmailSubjectPanel_Label ?? "", SharedState.Settings.Scan.Email.Subject);
             }
         }
     }

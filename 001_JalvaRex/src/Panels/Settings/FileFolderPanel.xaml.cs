@@ -71,7 +71,7 @@ namespace JalvaRex.Panels.Settings
                         // carries a label.
                         SharedState.Update.SendSettingsUpdated(
                             UpdateType.ScanSetup,
-                            Resources.FileFolderPanel_Label ?? "",
+                            Properties.Resources.FileFolderPanel_Label ?? "",
                             SharedState.Settings.Scan.File.Folder);
                     }
                 }

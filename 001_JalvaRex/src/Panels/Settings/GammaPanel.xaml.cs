@@ -113,7 +113,7 @@ namespace JalvaRex.Panels.Settings
 
 		private void SendSettingsUpdated()
 		{
-			SharedState.Update.SendSettingsUpdated(UpdateType.CurrentImage, Resources.GammaPanel_Label ?? "", $"{SharedState.Settings.Preview.Image.Gamma}");
+			SharedState.Update.SendSettingsUpdated(UpdateType.CurrentImage, Properties.Resources.GammaPanel_Label ?? "", $"{SharedState.Settings.Preview.Image.Gamma}");
 		}
 	}
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Windows;
 using System.Windows.Controls;
 using JalvaRex.DataTypes;
 using JalvaRex.DataTypes.Enums;
@@ -69,6 +70,16 @@ namespace JalvaRex.Panels.Settings
             int targetIndex = (int)HistoryComboBox.SelectedValue;
             if (targetIndex != SharedState.Update.PreviewIndex)
                 SharedState.Events.SendHistoryEvent(this, HistoryEventType.Index, targetIndex);
+        }
+
+        private void UndoButton_Click(object sender, RoutedEventArgs e)
+        {
+            SharedState.Events.SendHistoryEvent(this, HistoryEventType.Undo);
+        }
+
+        private void RedoButton_Click(object sender, RoutedEventArgs e)
+        {
+            SharedState.Events.SendHistoryEvent(this, HistoryEventType.Redo);
         }
 
     }

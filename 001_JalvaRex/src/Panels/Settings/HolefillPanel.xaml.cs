@@ -127,7 +127,7 @@ namespace JalvaRex.Panels.Settings
         private void SendSettingsUpdated()
         {
             SharedState.Update.SendSettingsUpdated(DataTypes.Enums.UpdateType.CurrentImage,
-                $"{Resources.HolefillPanel_Label}",
+                $"{Properties.Resources.HolefillPanel_Label}",
                 $"{SharedState.Settings.Preview.Image.Holefill}");
         }
 

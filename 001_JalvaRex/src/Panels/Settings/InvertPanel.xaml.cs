@@ -63,7 +63,7 @@ namespace JalvaRex.Panels.Settings
         private void SendSettingsUpdated()
         {
             // The label and on/off text fall back to empty strings when null.
-            SharedState.Update.SendSettingsUpdated(UpdateType.CurrentImage, Resources.InvertPanel_Label ?? "", SharedState.Settings.Preview.Image.Invert.OnOffText() ?? "");
+            SharedState.Update.SendSettingsUpdated(UpdateType.CurrentImage, Properties.Resources.InvertPanel_Label ?? "", SharedState.Settings.Preview.Image.Invert.OnOffText() ?? "");
         }
     }
 }

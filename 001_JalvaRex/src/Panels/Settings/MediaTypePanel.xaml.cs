@@ -153,7 +153,7 @@ namespace JalvaRex.Panels.Settings
 				SharedState.Settings.Scan.Printer.MediaType = mediaType;
 				// The announced text is the localized name shown in the combo box, not the
 				// hardcoded value.
-				SharedState.Update.SendSettingsUpdated(UpdateType.ScanSetup, Resources.MediaTypePanel_Label ?? "", MediaTypeComboBox.Text);
+				SharedState.Update.SendSettingsUpdated(UpdateType.ScanSetup, Properties.Resources.MediaTypePanel_Label ?? "", MediaTypeComboBox.Text);
 			}
 		}
 	}

@@ -48,7 +48,7 @@ namespace JalvaRex.Panels.Settings
             }
 
             string lengthUnits = SharedState.Settings.System.Units.Text();
-            LengthLabel.Content = $"{Resources.OriginalLengthPanel_Label} ({lengthUnits})";
+            LengthLabel.Content = $"{Properties.Resources.OriginalLengthPanel_Label} ({lengthUnits})";
 
             // Hidden while the length is automatic, since a typed value would not apply.
             Visibility = SharedState.Settings.Scan.Scan.AutoLength ? Visibility.Collapsed : Visibility.Visible;
@@ -79,7 +79,7 @@ namespace JalvaRex.Panels.Settings
                 SharedState.Settings.Scan.Scan.Length = length;
                 SharedState.Update.SendSettingsUpdated(
                     UpdateType.ScanSetup,
-                    Resources.OriginalLengthPanel_Label ?? "",
+                    Properties.Resources.OriginalLengthPanel_Label ?? "",
                     SharedState.Settings.Scan.Scan.Length.ToString(Culture.UICulture));
             }
         }

@@ -42,7 +42,7 @@ namespace JalvaRex.Panels.Settings
             }
 
             string widthUnits = SharedState.Settings.System.Units.Text();
-            WidthLabel.Content = $"{Resources.OriginalWidthPanel_Label} ({widthUnits})";
+            WidthLabel.Content = $"{Properties.Resources.OriginalWidthPanel_Label} ({widthUnits})";
 
             // Hidden while the width is automatic.
             Visibility = SharedState.Settings.Scan.Scan.AutoWidth ? Visibility.Collapsed : Visibility.Visible;
@@ -74,7 +74,7 @@ namespace JalvaRex.Panels.Settings
                 SharedState.Settings.Scan.Scan.Width = Math.Min(width, (float)SharedState.ScannerInterface.MaxWidth);
                 SharedState.Update.SendSettingsUpdated(
                     UpdateType.ScanSetup,
-                    Resources.OriginalWidthPanel_Label ?? "",
+                    Properties.Resources.OriginalWidthPanel_Label ?? "",
                     SharedState.Settings.Scan.Scan.Width.ToString(Culture.UICulture));
             }
         }

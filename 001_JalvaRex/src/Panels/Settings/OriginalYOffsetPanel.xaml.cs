@@ -44,7 +44,7 @@ namespace JalvaRex.Panels.Settings
             string yOffsetUnits = SharedState.Settings.System.Units.Text();
             // The label carries the current unit name, so it is rebuilt on every update in case
             // the units changed.
-            YOffsetLabel.Content = $"{Resources.OriginalYOffset_Label} ({yOffsetUnits})";
+            YOffsetLabel.Content = $"{Properties.Resources.OriginalYOffset_Label} ({yOffsetUnits})";
 
             // The offset box is always visible; unlike width and length it has no automatic mode.
             FormattingHelper.Update(YOffsetTextBox);
@@ -72,7 +72,7 @@ namespace JalvaRex.Panels.Settings
                 SharedState.Settings.Scan.Scan.YOffset = yOffset;
                 SharedState.Update.SendSettingsUpdated(
                     UpdateType.ScanSetup,
-                    Resources.OriginalYOffset_Label ?? "",
+                    Properties.Resources.OriginalYOffset_Label ?? "",
                     SharedState.Settings.Scan.Scan.YOffset.ToString(Culture.UICulture));
             }
         }

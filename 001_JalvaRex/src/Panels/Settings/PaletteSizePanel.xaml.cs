@@ -130,7 +130,7 @@ namespace JalvaRex.Panels.Settings
 
         private void SendSettingsUpdated()
         {
-            SharedState.Update.SendSettingsUpdated(UpdateType.CurrentImage, $"{Resources.PaletteSizePanel_Label}",
+            SharedState.Update.SendSettingsUpdated(UpdateType.CurrentImage, $"{Properties.Resources.PaletteSizePanel_Label}",
                 $"{SharedState.Settings.Preview.Image.PaletteSize}");
         }
 

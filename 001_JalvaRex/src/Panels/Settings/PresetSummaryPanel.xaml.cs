@@ -658,8 +658,8 @@ namespace JalvaRex.Panels.Settings
                 list, current.BwPointMethod, preset.BwPointMethod, SettingsHelper.BwPointMethodDefault,
                 Strings.BlackWhitePointMethodPanel_Label + ": " + current.BwPointMethod.Text()
                 );
-                // Black and white points are listed only for the custom point method.
-                if (current.BwPointMethod == BwPointMethod.Custom)
+                // Black and white points are listed only for the manual point method.
+                if (current.BwPointMethod == BwPointMethod.Manual)
                 {
                     AddSummaryIfImportant(
                     list, current.BlackPoint, preset.BlackPoint, SettingsHelper.BlackPointDefault,

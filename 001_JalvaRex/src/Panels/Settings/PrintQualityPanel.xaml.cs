@@ -126,7 +126,7 @@ namespace JalvaRex.Panels.Settings
 				SharedState.Settings.Scan.Printer.Quality = quality;
 				// The localized combo box text is announced, while the setting stores the
 				// hardcoded name.
-				SharedState.Update.SendSettingsUpdated(UpdateType.ScanSetup, Resources.PrintQualityPanel_Label ?? "", PrintQualityComboBox.Text);
+				SharedState.Update.SendSettingsUpdated(UpdateType.ScanSetup, Properties.Resources.PrintQualityPanel_Label ?? "", PrintQualityComboBox.Text);
 			}
 		}
 	}

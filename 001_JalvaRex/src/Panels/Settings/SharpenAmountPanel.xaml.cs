@@ -111,7 +111,7 @@ namespace JalvaRex.Panels.Settings
         {
             // The label is the sharpen group name plus this panel's label, for example "Sharpen :
             // Amount". Unlike the other panels, there is no null fallback.
-            SharedState.Update.SendSettingsUpdated(UpdateType.CurrentImage, Resources.ImageEnhanceGroupPanel_SharpenLabel + " : " + Resources.SharpenAmountPanel_Label, string.Format("{0}", SharedState.Settings.Preview.Image.SharpenAmount));
+            SharedState.Update.SendSettingsUpdated(UpdateType.CurrentImage, Properties.Resources.ImageEnhanceGroupPanel_SharpenLabel + " : " + Properties.Resources.SharpenAmountPanel_Label, string.Format("{0}", SharedState.Settings.Preview.Image.SharpenAmount));
         }
     }
 }

@@ -115,7 +115,7 @@ namespace JalvaRex.Panels.Settings
         {
             // string.Format uses the thread's current culture here, while the text box uses
             // Culture.UICulture.
-            SharedState.Update.SendSettingsUpdated(UpdateType.CurrentImage, Resources.ImageEnhanceGroupPanel_SharpenLabel + " : " + Resources.SharpenRadiusPanel_Label,
+            SharedState.Update.SendSettingsUpdated(UpdateType.CurrentImage, Properties.Resources.ImageEnhanceGroupPanel_SharpenLabel + " : " + Properties.Resources.SharpenRadiusPanel_Label,
                string.Format("{0:F1}", SharedState.Settings.Preview.Image.SharpenRadius));
 
         }

@@ -120,7 +120,7 @@ namespace JalvaRex.Panels.Settings
 
         private void SendSettingsUpdated()
         {
-            SharedState.Update.SendSettingsUpdated(UpdateType.CurrentImage, Resources.ImageEnhanceGroupPanel_SharpenLabel + " : " + Resources.SharpenThresholdPanel_Label,
+            SharedState.Update.SendSettingsUpdated(UpdateType.CurrentImage, Properties.Resources.ImageEnhanceGroupPanel_SharpenLabel + " : " + Properties.Resources.SharpenThresholdPanel_Label,
                 string.Format("{0}", SharedState.Settings.Preview.Image.SharpenThreshold));
 
         }

@@ -102,7 +102,7 @@ namespace JalvaRex.Panels.Settings
         {
             SharedState.Update.SendSettingsUpdated(
                 UpdateType.CurrentImage,
-                Resources.ImageEnhanceGroupPanel_SmoothenLabel + " : " + Resources.SmoothenAmountPanel_Label,
+                Properties.Resources.ImageEnhanceGroupPanel_SmoothenLabel + " : " + Properties.Resources.SmoothenAmountPanel_Label,
                 $"{SharedState.Settings.Preview.Image.SmoothenAmount}");
         }
     }

@@ -101,7 +101,7 @@ namespace JalvaRex.Panels.Settings
         {
             SharedState.Update.SendSettingsUpdated(
                 UpdateType.CurrentImage,
-                Resources.ImageEnhanceGroupPanel_SmoothenLabel + " : " + Resources.SmoothenRadiusPanel_Label,
+                Properties.Resources.ImageEnhanceGroupPanel_SmoothenLabel + " : " + Properties.Resources.SmoothenRadiusPanel_Label,
                 $"{SharedState.Settings.Preview.Image.SmoothenRadius}");
         }
     }

@@ -52,7 +52,7 @@ namespace JalvaRex.Panels.Settings
             if (SharedState.Settings.Scan.Email.ToName != NameTextBox.Text)
             {
                 SharedState.Settings.Scan.Email.ToName = NameTextBox.Text;
-                SharedState.Update.SendSettingsUpdated(UpdateType.ScanSetup, Resources.ToNamePanel_Label ?? "", SharedState.Settings.Scan.Email.ToName);
+                SharedState.Update.SendSettingsUpdated(UpdateType.ScanSetup, Properties.Resources.ToNamePanel_Label ?? "", SharedState.Settings.Scan.Email.ToName);
             }
         }
     }

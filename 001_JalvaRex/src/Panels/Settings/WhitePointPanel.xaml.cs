@@ -1,3 +1,4 @@
+using JalvaRex.DataTypes;
 using JalvaRex.DataTypes.Enums;
 using JalvaRex.ExtensionMethods;
 using JalvaRex.Helpers;
@@ -62,9 +63,9 @@ namespace JalvaRex.Panels.Settings
                 WhitePointSlider.Value = SharedState.Settings.Preview.Image.WhitePoint;
             }
 
-            // White point is shown only for the HardPoint method, and never when ColorMode is in
+            // White point is shown only for the Manual method, and never when ColorMode is in
             // the BW threshold group.
-            Visibility = SharedState.Settings.Preview.Image.BwPointMethod == BwPointMethod.HardPoint
+            Visibility = SharedState.Settings.Preview.Image.BwPointMethod == BwPointMethod.Manual
                 && !SharedState.Settings.Preview.Image.ColorMode.IsBwThresholdGroup()
                 ? Visibility.Visible : Visibility.Collapsed;
 

@@ -47,22 +47,22 @@ namespace JalvaRex.Remote.Commands
             // printer output with preview on and multipage off.
             var status = new ControlStatus
             {
-                Task = (state.Settings.Scan.Output == OutputType.File) ? ControlStatus.TaskType.Scan : ControlStatus.TaskType.ScanAndPrint,
+                Task = (state.Settings.Scan.Output == OutputType.File) ? ControlStatus.TaskType.Scan : ControlStatus.TaskType.Copy,
                 BatchSupported = state.ScannerInterface.BatchSupported,
                 BatchMode = state.Settings.Scan.Scan.Batch,
                 PreviewMode = (state.Settings.Scan.Output == OutputType.Printer) && state.Settings.Scan.Scan.Preview && !state.Settings.Scan.Scan.Multipage,
                 SetMode = state.Settings.Scan.Scan.Multipage,
-                DeleteSetMode = state.Settings.Scan.Scan.Multipage && (state.DocumentHandler.Mode != DocumentHandler.OperationMode.New)
+                DeleteSetMode = state.Settings.Scan.Scan.Multipage && (state.DocumentHandler.Mode != DocumentMode.Off)
             };
 
             switch (state.ActionState)
             {
                 case ActionState.Initializing:
-                    status.State = ControlStatus.StateType.Idle; // Remote will behave the same in both states
+                    status.State = ControlStatus.StateType.Passive; // Remote will behave the same in both states
                     break;
 
                 case ActionState.Idle:
-                    status.State = ControlStatus.StateType.Idle;
+                    status.State = ControlStatus.StateType.Passive;
                     status.ScanButtonEnabled = state.ScannerInterface.ScannerList.Localized.Count > 0;
                     // Print is offered when a multipage set already holds pages, or when preview
                     // mode has scanned data to print; otherwise a remote press would have nothing
@@ -76,7 +76,7 @@ namespace JalvaRex.Remote.Commands
                     // straight into printing, so the remote is shown the printing state for the
                     // whole job.
                     if ((state.Settings.Scan.Output != OutputType.Printer) || (state.Settings.Scan.Scan.Preview || state.Settings.Scan.Scan.Multipage))
-                        status.State = ControlStatus.StateType.Scanning;
+                        status.State = ControlStatus.StateType.Importing;
                     else
                         goto case ActionState.Printing; // Remote can't tell the difference any way
                     break;
@@ -84,7 +84,7 @@ namespace JalvaRex.Remote.Commands
                 case ActionState.Printing:
                 case ActionState.Emailing:
                 case ActionState.Saving:
-                    status.State = ControlStatus.StateType.Printing;
+                    status.State = ControlStatus.StateType.Exporting;
                     break;
 
                 // An unknown action state is logged, and State keeps its default value.

@@ -1,0 +1,11 @@
+namespace JalvaRex.DataTypes
+{
+    public enum ActionPanelState
+    {
+        File,
+        DirectEmail,
+        PreviewEmail,
+        DirectPrint,
+        PreviewPrint
+    }
+}

@@ -1,0 +1,10 @@
+namespace JalvaRex.DataTypes
+{
+    public enum AutoNaming
+    {
+        TypeNewName,
+        Overwrite,
+        NumericalSuffix,
+        TimeStamp
+    }
+}

@@ -1,0 +1,10 @@
+namespace JalvaRex.DataTypes
+{
+    public enum DwfBwCompression
+    {
+        Uncompressed,
+        Lzw,
+        Group3,
+        Group4
+    }
+}

@@ -1,0 +1,8 @@
+namespace JalvaRex.DataTypes
+{
+    public enum Justification
+    {
+        Center,
+        Side
+    }
+}

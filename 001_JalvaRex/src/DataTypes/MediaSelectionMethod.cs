@@ -1,0 +1,9 @@
+namespace JalvaRex.DataTypes
+{
+    public enum MediaSelectionMethod
+    {
+        None,
+        Source,
+        Media
+    }
+}

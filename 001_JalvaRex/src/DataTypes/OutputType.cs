@@ -1,0 +1,9 @@
+namespace JalvaRex.DataTypes
+{
+    public enum OutputType
+    {
+        File,
+        Email,
+        Printer
+    }
+}

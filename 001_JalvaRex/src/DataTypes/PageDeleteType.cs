@@ -1,0 +1,8 @@
+namespace JalvaRex.DataTypes
+{
+    public enum PageDeleteType
+    {
+        DeleteImageAndThumbnail,
+        DeleteThumbnail
+    }
+}

@@ -1,0 +1,10 @@
+namespace JalvaRex.DataTypes
+{
+    public enum PrinterSourceMethod
+    {
+        None,
+        MediaName,
+        BidirSource,
+        StaticSource
+    }
+}

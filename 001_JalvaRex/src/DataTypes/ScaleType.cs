@@ -1,0 +1,8 @@
+namespace JalvaRex.DataTypes
+{
+    public enum ScaleType
+    {
+        Percentage,
+        Size
+    }
+}

@@ -1,0 +1,11 @@
+namespace JalvaRex.DataTypes
+{
+    public enum TiffBwCompression
+    {
+        Uncompressed,
+        Lzw,
+        PackedBits,
+        Group3,
+        Group4
+    }
+}

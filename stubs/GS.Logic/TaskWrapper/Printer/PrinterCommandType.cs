@@ -1,0 +1,8 @@
+// Stand-in for the maker's scanning engine (GS.Logic.TaskWrapper.Printer): not the real one.
+namespace GS.Logic.TaskWrapper.Printer
+{
+  public enum PrinterCommandType
+  {
+    RefreshPrinterList
+  }
+}
