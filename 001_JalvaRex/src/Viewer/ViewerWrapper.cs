@@ -95,7 +95,6 @@ namespace JalvaRex.Viewer
                     break;
 
                 case StateType.Empty:
-                    imageChanged = true;
                     ShowImage(null);
                     break;
 
@@ -277,7 +276,11 @@ namespace JalvaRex.Viewer
             if (updatingControls)
                 return;
 
-            MainViewer.Offset = new PointF((float)options.HorizontalScrollBar.Value, (float)options.VerticalScrollBar.Value);
+            // An axis without scrolling keeps its offset, which centres the image on it.
+            var offset = MainViewer.Offset;
+            MainViewer.Offset = new PointF(
+                options.HorizontalScrollBar.IsEnabled ? (float)options.HorizontalScrollBar.Value : offset.X,
+                options.VerticalScrollBar.IsEnabled ? (float)options.VerticalScrollBar.Value : offset.Y);
         }
 
         #endregion

@@ -18,8 +18,8 @@ namespace JalvaRex.Panels.Settings
         public BlackWhitePointMethodPanel()
         {
             InitializeComponent();
-            DataContext = this;
             BWPointEntries = EntryCollectionHelper.GetBwPointMethodCollection();
+            DataContext = this;
         }
 
         public ObservableCollection<ValueTextEntry<BwPointMethod>> BWPointEntries { get; }

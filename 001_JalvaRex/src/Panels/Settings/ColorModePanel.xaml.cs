@@ -26,9 +26,8 @@ namespace JalvaRex.Panels.Settings
 		{
 			InitializeComponent();
 
-			DataContext = this;
-
 			ColorModeEntries = EntryCollectionHelper.GetColorModeCollection();
+			DataContext = this;
 		}
 
 		protected override void OnSettingsUpdated(object sender, EventArgs e)

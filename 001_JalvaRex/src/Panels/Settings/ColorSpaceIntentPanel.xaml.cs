@@ -17,8 +17,8 @@ namespace JalvaRex.Panels.Settings
         public ColorSpaceIntentPanel()
         {
             InitializeComponent();
-            DataContext = this;
             ColorSpaceIntentEntries = EntryCollectionHelper.GetColorSpaceIntentCollection();
+            DataContext = this;
         }
 
         public ObservableCollection<ValueTextEntry<ColorSpaceIntent>> ColorSpaceIntentEntries { get; }

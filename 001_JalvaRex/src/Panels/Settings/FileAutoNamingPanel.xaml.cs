@@ -21,8 +21,8 @@ namespace JalvaRex.Panels.Settings
         public FileAutoNamingPanel()
         {
             InitializeComponent();
-            DataContext = this;
             AutoNamingEntries = EntryCollectionHelper.GetAutoNamingCollection();
+            DataContext = this;
         }
 
         protected override void OnSettingsUpdated(object sender, System.EventArgs e)

@@ -21,8 +21,8 @@ namespace JalvaRex.Panels.Settings
         public FileTypePanel()
         {
             InitializeComponent();
-            DataContext = this;
             FileTypeEntries = EntryCollectionHelper.GetFileTypeCollection();
+            DataContext = this;
         }
 
         protected override void OnSettingsUpdated(object sender, System.EventArgs e)

@@ -21,8 +21,8 @@ namespace JalvaRex.Panels.Settings
         public PositionAfterScanPanel()
         {
             InitializeComponent();
-            DataContext = this;
             PositionAfterScanEntries = EntryCollectionHelper.GetPositionAfterScanCollection();
+            DataContext = this;
         }
 
         protected override void OnSettingsUpdated(object sender, System.EventArgs e)

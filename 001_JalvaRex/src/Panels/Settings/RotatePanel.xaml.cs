@@ -25,11 +25,8 @@ namespace JalvaRex.Panels.Settings
         public RotatePanel()
         {
             InitializeComponent();
-            DataContext = this;
-
-            // The collection is filled after DataContext is set, so XAML bindings to
-            // RotationEntries read it once it is assigned.
             RotationEntries = Helpers.EntryCollectionHelper.GetRotationCollection();
+            DataContext = this;
         }
 
         /// <summary>
