@@ -53,6 +53,9 @@ namespace JalvaRex.Remote
             ipc.CommandReceived += OnCommandReceived;
             ipc.ListenForCommandsAsync(cancellation.Token);
 
+            // The server serves its thumbnails from the Temp folder, which the desktop removes at
+            // every start; it ends at once when the folder is missing.
+            PathHelper.GetTempPath();
             webServer.Start();
             RemoteWebServer.Warmup(new Uri(config.WebSiteUrls().First()));
         }
@@ -143,13 +146,14 @@ namespace JalvaRex.Remote
         private static T Data<T>(Command command) => IPCSerializationHelper.Deserialize<T>(command.Data);
 
         /// <summary>
-        /// Settings change on the GUI thread, as the panels change them.
+        /// Settings change on the GUI thread, as the panels change them. Posted, not sent: ending a
+        /// set may ask the user at the desktop, and the remote's answer to that question comes
+        /// through the same pipe.
         /// </summary>
         private bool OnGui(Func<bool> action)
         {
-            bool result = false;
-            sharedState.GuiContext.Send(x => result = action(), null);
-            return result;
+            sharedState.GuiContext.Post(x => action(), null);
+            return true;
         }
 
         private bool SetMode(CommandType type, bool enable)

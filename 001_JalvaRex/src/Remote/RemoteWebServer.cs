@@ -26,9 +26,7 @@ namespace JalvaRex.Remote
                 FileName = serverpath,
                 WorkingDirectory = Path.GetDirectoryName(serverpath),
                 CreateNoWindow = true,
-                UseShellExecute = false,
-                RedirectStandardOutput = true,
-                RedirectStandardError = true
+                UseShellExecute = false
             };
             Process.Start(startinfo);
         }
