@@ -311,6 +311,23 @@ namespace JalvaRex
             return CtxResult.OK;
         }
 
+        /// <summary>
+        /// The options of a memory transfer for the viewer's preview of the memory image. Without
+        /// the crop the whole image is shown unscaled, so that a new frame can be drawn on it.
+        /// </summary>
+        public async Task<TransferOptions> GetPreviewOptions(SharedState state, bool crop)
+        {
+            TransferOptions options = (await GetTransferOptionsMemory(state, TransferTargetType.Memory, false)).Value;
+            if (!crop)
+            {
+                options.sourceOptions.memoryOptions.Area = RectangleF.Empty;
+                options.filterOptions.scaleOptions = default;
+                options.filterOptions.fitOptions = default;
+            }
+
+            return options;
+        }
+
         #endregion
 
         #region Private Methods 3

@@ -1,14 +1,17 @@
 // Stand-in for the maker's viewer control (GS.GUI.Viewer.MemoryViewer): not the real one. A plain
-// control that draws the image it is given, scaled by its zoom and shifted by its offset; it has no
-// tools of its own.
+// control that draws the image it is given, scaled by its zoom and shifted by its offset. In a tool
+// mode (any mode but Layout) a mouse drag draws a frame (CropManipulation) or a line (the other
+// modes) over the image, which the control keeps in image coordinates; it changes no image itself.
 // Image coordinates are pixels of the image; window coordinates are device-independent units of
 // the control. Zoom is window units per image pixel, so 1 shows the image pixel for pixel.
 using System;
 using System.Drawing;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
+using GS.GUI.Viewer.ExtensionMethods;
 using GS.GUI.Viewer.Helpers;
 
 namespace GS.GUI.Viewer
@@ -29,7 +32,9 @@ namespace GS.GUI.Viewer
 
     public static readonly DependencyProperty ToolModeProperty = DependencyProperty.Register(
       nameof(ToolMode), typeof(ToolModeType), typeof(MemoryViewer),
-      new FrameworkPropertyMetadata(ToolModeType.Layout));
+      new FrameworkPropertyMetadata(ToolModeType.Layout, (d, e) => ((MemoryViewer)d).Drawing = null));
+
+    private (PointF Start, PointF End)? drawing;
 
     public MemoryViewer()
     {
@@ -65,7 +70,7 @@ namespace GS.GUI.Viewer
     }
 
     /// <summary>
-    /// The tool the user works with; the control only keeps it.
+    /// The tool the user works with; a new one clears the drawing.
     /// </summary>
     public ToolModeType ToolMode
     {
@@ -74,6 +79,20 @@ namespace GS.GUI.Viewer
     }
 
     public ViewerSetup Setup { get; }
+
+    /// <summary>
+    /// What the mouse drew in the tool mode, from where the drag began to where it is now, in image
+    /// coordinates; null when nothing is drawn.
+    /// </summary>
+    public (PointF Start, PointF End)? Drawing
+    {
+      get => drawing;
+      set
+      {
+        drawing = value;
+        InvalidateVisual();
+      }
+    }
 
     /// <summary>
     /// The size of the image in image coordinates (pixels for a bitmap).
@@ -110,10 +129,41 @@ namespace GS.GUI.Viewer
         rect.Y + rect.Height / 2 - (float)(ActualHeight / 2 / zoom));
     }
 
+    protected override void OnMouseLeftButtonDown(MouseButtonEventArgs e)
+    {
+      base.OnMouseLeftButtonDown(e);
+      if (ToolMode == ToolModeType.Layout || Source == null)
+        return;
+
+      PointF point = ImagePoint(e);
+      Drawing = (point, point);
+      CaptureMouse();
+      e.Handled = true;
+    }
+
+    protected override void OnMouseMove(MouseEventArgs e)
+    {
+      base.OnMouseMove(e);
+      if (IsMouseCaptured && drawing.HasValue)
+        Drawing = (drawing.Value.Start, ImagePoint(e));
+    }
+
+    protected override void OnMouseLeftButtonUp(MouseButtonEventArgs e)
+    {
+      base.OnMouseLeftButtonUp(e);
+      ReleaseMouseCapture();
+    }
+
+    private PointF ImagePoint(MouseEventArgs e)
+    {
+      System.Windows.Point point = e.GetPosition(this);
+      return new PointF((float)point.X, (float)point.Y).Window2ImageCoordinates(Setup.Sizes);
+    }
+
     protected override void OnRender(DrawingContext drawingContext)
     {
-      if (Background != null)
-        drawingContext.DrawRectangle(Background, null, new Rect(0, 0, ActualWidth, ActualHeight));
+      // A transparent background still takes the mouse where no image is.
+      drawingContext.DrawRectangle(Background ?? System.Windows.Media.Brushes.Transparent, null, new Rect(0, 0, ActualWidth, ActualHeight));
 
       var source = Source;
       if (source == null)
@@ -123,6 +173,18 @@ namespace GS.GUI.Viewer
       var offset = Offset;
       var zoom = Zoom;
       drawingContext.DrawImage(source, new Rect(-offset.X * zoom, -offset.Y * zoom, size.Width * zoom, size.Height * zoom));
+      if (drawing.HasValue)
+      {
+        PointF start = drawing.Value.Start.Image2WindowCoordinates(Setup.Sizes);
+        PointF end = drawing.Value.End.Image2WindowCoordinates(Setup.Sizes);
+        var pen = new System.Windows.Media.Pen(System.Windows.Media.Brushes.Red, 1);
+        var from = new System.Windows.Point(start.X, start.Y);
+        var to = new System.Windows.Point(end.X, end.Y);
+        if (ToolMode == ToolModeType.CropManipulation)
+          drawingContext.DrawRectangle(null, pen, new Rect(from, to));
+        else
+          drawingContext.DrawLine(pen, from, to);
+      }
     }
   }
 }

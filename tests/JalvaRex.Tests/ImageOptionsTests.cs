@@ -67,5 +67,36 @@ namespace JalvaRex.Tests
 
       Assert.Equal(0.5, options.scaleOptions.Factor, 6);
     }
+
+    /// <summary>
+    /// The memory reader mirrors, then turns the 100 x 50 image a quarter clockwise: the top left
+    /// of what the viewer shows is the bottom right of the image in memory.
+    /// </summary>
+    [Fact]
+    public void FrameOnTheTurnedMirroredImageCropsTheImageInMemory()
+    {
+      var settings = ImageSettings.Default;
+      settings.Rotation = Rotation.Right;
+      settings.Mirror = true;
+
+      Assert.True(settings.CropToFrame(new RectangleF(-5, 0, 15, 20), new Size(100, 50)));
+      Assert.Equal(new RectangleF(80, 40, 20, 10), settings.Crop);
+
+      Assert.False(settings.CropToFrame(new RectangleF(60, 0, 10, 10), new Size(100, 50)));
+      Assert.Equal(new RectangleF(80, 40, 20, 10), settings.Crop);
+    }
+
+    [Fact]
+    public void LineAlongAnEdgeTurnsItLevelOrUpright()
+    {
+      var settings = ImageSettings.Default;
+      settings.Alignment = 1;
+
+      settings.AlignToLine(new PointF(0, 0), new PointF(100, 5));
+      Assert.Equal(1 - 2.862f, settings.Alignment, 3);
+
+      settings.AlignToLine(new PointF(0, 100), new PointF(3, 0));
+      Assert.Equal(1 - 2.862f - 1.718f, settings.Alignment, 2);
+    }
   }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using CtxLog;
 using GS.Logic.OS;
 using GS.Logic.TaskWrapper.Filter;
@@ -6,6 +7,7 @@ using GS.Logic.TaskWrapper.Memory;
 using GS.Logic.TaskWrapper.Scanner;
 using GS.Logic.TaskWrapper.ImageTransfer;
 using JalvaRex.DataTypes;
+using JalvaRex.Helpers;
 using JalvaRex.Settings;
 
 namespace JalvaRex.ExtensionMethods
@@ -34,6 +36,36 @@ namespace JalvaRex.ExtensionMethods
             // Rotation.Text() also shows them.
             options.RotateInDegrees = (int)settings.Rotation + settings.Alignment;
             options.Area = settings.Crop;
+        }
+
+        /// <summary>
+        /// Sets the crop from a frame drawn on the image as the memory reader gives it without a
+        /// crop (mirrored, then turned by the rotation and the alignment). The crop is in pixels of
+        /// the image in memory, kept inside it; false, and no change, when the frame holds none of
+        /// the image.
+        /// </summary>
+        public static bool CropToFrame(this ImageSettings settings, RectangleF frame, Size imageSize)
+        {
+            var options = new MemoryReaderOptions();
+            settings.FillMemoryOptions(ref options);
+            var crop = RotationHelper.FromRotatedCoordinates(frame, options.RotateInDegrees, options.horizontalFlip, imageSize);
+            crop = RectangleF.FromLTRB(MathF.Round(crop.Left), MathF.Round(crop.Top), MathF.Round(crop.Right), MathF.Round(crop.Bottom));
+            crop.Intersect(new RectangleF(PointF.Empty, imageSize));
+            if (crop.Width < 1 || crop.Height < 1)
+                return false;
+
+            settings.Crop = crop;
+            return true;
+        }
+
+        /// <summary>
+        /// Changes the alignment by the angle that makes a line drawn along an edge level, or upright
+        /// when it is nearer upright. The memory reader turns positive angles clockwise.
+        /// </summary>
+        public static void AlignToLine(this ImageSettings settings, PointF start, PointF end)
+        {
+            var degrees = Math.Atan2(end.Y - start.Y, end.X - start.X) * 180 / Math.PI;
+            settings.Alignment -= (float)(degrees - 90 * Math.Round(degrees / 90));
         }
 
         /// <summary>

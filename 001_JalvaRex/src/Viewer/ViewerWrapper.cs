@@ -6,14 +6,19 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Media;
 using CtxLog;
 using GS.GUI.Viewer;
+using GS.GUI.Viewer.Helpers;
+using JalvaRex.DataTypes;
+using JalvaRex.DataTypes.Enums;
+using JalvaRex.ExtensionMethods;
 using JalvaRex.State;
 
 namespace JalvaRex.Viewer
 {
     /// <summary>
-    /// Shows the engine's memory image in the main viewer and the navigator. The main viewer follows
-    /// the zoom events of the navigator panel and its scroll bars; the navigator always shows the
-    /// whole image. Every member runs on the GUI thread.
+    /// Shows the engine's memory image as the Preview image settings give it in the main viewer and
+    /// the navigator. The main viewer follows the zoom events of the navigator panel and its scroll
+    /// bars, and holds the crop and align tools; the navigator always shows the whole image. Every
+    /// member runs on the GUI thread.
     /// </summary>
     public class ViewerWrapper
     {
@@ -40,6 +45,15 @@ namespace JalvaRex.Viewer
         /// are not taken as the user's.
         /// </summary>
         private bool updatingControls;
+        /// <summary>
+        /// The options of the preview shown, so an update that leaves them as they are does not
+        /// render the image again.
+        /// </summary>
+        private string shownOptions;
+        /// <summary>
+        /// Counts the renders; only the latest is shown.
+        /// </summary>
+        private int renders;
 
         public ViewerWrapper(ViewerWrapperOptions options)
         {
@@ -47,6 +61,11 @@ namespace JalvaRex.Viewer
 
             options.SharedState.Events.ZoomChanged += OnZoomChanged;
             options.SharedState.Events.ZoomRequested += OnZoomRequested;
+            options.SharedState.Update.SettingsUpdated += OnSettingsUpdated;
+            options.ViewerActionPanel.CropCheckBox.Checked += OnToolChanged;
+            options.ViewerActionPanel.CropCheckBox.Unchecked += OnToolChanged;
+            options.ViewerActionPanel.AlignCheckBox.Checked += OnToolChanged;
+            options.ViewerActionPanel.AlignCheckBox.Unchecked += OnToolChanged;
 
             options.HorizontalScrollBar.ValueChanged += OnScrollBarValueChanged;
             options.VerticalScrollBar.ValueChanged += OnScrollBarValueChanged;
@@ -61,16 +80,16 @@ namespace JalvaRex.Viewer
         /// <summary>
         /// The engine can be asked for its image from now on; whatever it holds is shown.
         /// </summary>
-        public void OnTaskInitialized()
+        public async void OnTaskInitialized()
         {
             taskInitialized = true;
             imageChanged = true;
-            ShowImage(GetMemoryImage());
+            await ShowPreview().ConfigureAwait(true);
         }
 
         /// <summary>
         /// Importing: a scan or an opened file will replace the image. Exporting: the image is
-        /// written or printed and stays as it is. Idle: a replaced image is loaded and fitted into
+        /// written or printed and stays as it is. Idle: a replaced image is shown and fitted into
         /// the window. Empty: the memory was cleared, so nothing is shown.
         /// </summary>
         public async Task ChangeState(StateType state)
@@ -87,15 +106,14 @@ namespace JalvaRex.Viewer
                 case StateType.Idle:
                     if (imageChanged && taskInitialized)
                     {
-                        // The bitmap is built off the GUI thread; it is frozen, so the GUI thread
-                        // can show it.
-                        var image = await Task.Run(GetMemoryImage).ConfigureAwait(true);
-                        ShowImage(image);
+                        await ShowPreview().ConfigureAwait(true);
                     }
                     break;
 
                 case StateType.Empty:
-                    ShowImage(null);
+                    shownOptions = null;
+                    renders++;
+                    ShowImage(null, true);
                     break;
 
                 default:
@@ -104,37 +122,100 @@ namespace JalvaRex.Viewer
             }
         }
 
-        /// <summary>
-        /// The crop and align tools of the viewer action panel are the viewer's tools.
-        /// </summary>
         public bool HasActiveTool()
         {
-            return options.ViewerActionPanel.CropCheckBox.IsChecked == true || options.ViewerActionPanel.AlignCheckBox.IsChecked == true;
+            return MainViewer.ToolMode.IsEnabledOrActive();
         }
 
         /// <summary>
-        /// Switches the active tool off. The viewer offers no crop frame or alignment line to draw,
-        /// so applying leaves the image settings as they are, the same as discarding.
+        /// Switches the active tool off. Applying sets the crop from the frame drawn, or the
+        /// alignment from the line drawn, and records it in the history.
         /// </summary>
         public void StopActiveTool(bool apply)
         {
             Log.WriteLine(Log.Level.Info, $"Stop active tool, apply: {apply}");
+            var drawing = MainViewer.Drawing;
+            var state = options.SharedState;
+            var image = state.Settings.Preview.Image;
+            if (apply && drawing.HasValue)
+            {
+                var (start, end) = drawing.Value;
+                if (MainViewer.ToolMode == ToolModeType.CropManipulation)
+                {
+                    var frame = RectangleF.FromLTRB(Math.Min(start.X, end.X), Math.Min(start.Y, end.Y), Math.Max(start.X, end.X), Math.Max(start.Y, end.Y));
+                    if (image.CropToFrame(frame, state.GetDataSize()))
+                        state.Update.SendSettingsUpdated(UpdateType.CurrentImage, Properties.Resources.ViewerWrapper_Cropping ?? "", $"{image.Crop.Width:F0} x {image.Crop.Height:F0}");
+                }
+                else
+                {
+                    image.AlignToLine(start, end);
+                    state.Update.SendSettingsUpdated(UpdateType.CurrentImage, Properties.Resources.ViewerWrapper_Alignment ?? "", $"{image.Alignment:F1}°");
+                }
+            }
+
             options.ViewerActionPanel.CropCheckBox.IsChecked = false;
             options.ViewerActionPanel.AlignCheckBox.IsChecked = false;
         }
 
-        private ImageSource GetMemoryImage()
+        /// <summary>
+        /// Crop draws a frame, Align a line; the crop tool shows the image without its crop.
+        /// </summary>
+        private async void OnToolChanged(object sender, RoutedEventArgs e)
         {
-            return options.SharedState.Task?.GetMemoryImage();
+            var panel = options.ViewerActionPanel;
+            MainViewer.ToolMode = panel.CropCheckBox.IsChecked == true ? ToolModeType.CropManipulation
+                : panel.AlignCheckBox.IsChecked == true ? ToolModeType.Select : ToolModeType.Layout;
+            if (taskInitialized)
+            {
+                await ShowPreview().ConfigureAwait(true);
+            }
         }
 
-        private void ShowImage(ImageSource image)
+        /// <summary>
+        /// An edit, Undo, Redo or Reset changes the Preview settings; only an idle image is shown
+        /// anew.
+        /// </summary>
+        private async void OnSettingsUpdated(object sender, EventArgs e)
         {
+            if (taskInitialized && options.SharedState.ActionState == ActionState.Idle)
+            {
+                await ShowPreview().ConfigureAwait(true);
+            }
+        }
+
+        /// <summary>
+        /// Renders the memory image through the engine with the options of a memory transfer, off
+        /// the GUI thread; the bitmap is frozen, so the GUI thread can show it. A new image, or one
+        /// of another size, is fitted into the window.
+        /// </summary>
+        private async Task ShowPreview()
+        {
+            var state = options.SharedState;
+            var transfer = await new TransferHandler().GetPreviewOptions(state, MainViewer.ToolMode != ToolModeType.CropManipulation).ConfigureAwait(true);
+            var shown = transfer.Serialize();
+            if (!imageChanged && shown == shownOptions)
+                return;
+
+            var fit = imageChanged;
             imageChanged = false;
+            shownOptions = shown;
+            var render = ++renders;
+            var image = await Task.Run(() => state.Task?.GetMemoryImage(transfer)).ConfigureAwait(true);
+            if (render == renders)
+            {
+                ShowImage(image, fit || MainViewer.Source == null || image == null || image.Width != MainViewer.Source.Width || image.Height != MainViewer.Source.Height);
+            }
+        }
+
+        private void ShowImage(ImageSource image, bool fit)
+        {
             MainViewer.Source = image;
             options.NavigatorViewer.Source = image;
 
-            FitImage();
+            if (fit)
+            {
+                FitImage();
+            }
             FitNavigator();
         }
 
@@ -181,7 +262,7 @@ namespace JalvaRex.Viewer
             }
 
             fitPending = false;
-            MainViewer.ZoomRectangle(new RectangleF(PointF.Empty, size));
+            MainViewer.ZoomToRectangleWithBorder(new RectangleF(PointF.Empty, size));
             UpdateScrollBars();
 
             // The slider shows the fitted zoom; its own change event is ignored meanwhile.

@@ -15,6 +15,22 @@ namespace GS.GUI.Viewer.ExtensionMethods
     }
 
     /// <summary>
+    /// Converts a point of the control (window units) to the point of the image shown there.
+    /// </summary>
+    public static PointF Window2ImageCoordinates(this PointF point, ViewerSizes sizes)
+    {
+      return new PointF(sizes.Offset.X + point.X / sizes.Zoom, sizes.Offset.Y + point.Y / sizes.Zoom);
+    }
+
+    /// <summary>
+    /// Converts a point of the image to the point of the control (window units) where it is shown.
+    /// </summary>
+    public static PointF Image2WindowCoordinates(this PointF point, ViewerSizes sizes)
+    {
+      return new PointF((point.X - sizes.Offset.X) * sizes.Zoom, (point.Y - sizes.Offset.Y) * sizes.Zoom);
+    }
+
+    /// <summary>
     /// The rectangle grown by the size on every side (shrunk if the size is negative).
     /// </summary>
     public static RectangleF AddInflate(this RectangleF rect, SizeF size)

@@ -2,7 +2,8 @@
 // A demo scanner and a demo printer behind the engine's calls: device properties by tag, one image
 // in memory, and transfers from scanner, file or memory to memory, file or printer. The image in
 // memory is the unfiltered source of the last scan or opened file; the filters apply on the way to
-// a file or printer (and to thumbnails). A print job is recorded in the log (there is no device).
+// a file or printer (and to thumbnails and the viewer's preview). A print job is recorded in the log
+// (there is no device).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -386,6 +387,21 @@ namespace GS.Logic.TaskWrapper
       return image?.ToBitmap();
     }
 
+    /// <summary>
+    /// The image in memory read and filtered as a memory transfer with these options would give it,
+    /// as a frozen bitmap; the image in memory stays as it is. Null when there is none.
+    /// </summary>
+    public ImageSource GetMemoryImage(TransferOptions options)
+    {
+      RasterImage image;
+      lock (sync)
+      {
+        image = memory;
+      }
+
+      return image == null ? null : Filter(ImageFilters.ReadMemory(image, options.sourceOptions.memoryOptions, CancellationToken.None), options.filterOptions, TransferTargetType.Memory, false, CancellationToken.None).ToBitmap();
+    }
+
     public Task<(CtxResult, FileDocumentInfo)> GetFileDocumentInfo(string path)
     {
       return Task.Run(() =>
@@ -616,7 +632,8 @@ namespace GS.Logic.TaskWrapper
         return CtxResult.OK;
       }
 
-      List<RasterImage> output = pages.Select(x => Filter(x, options.filterOptions, target.target, token)).ToList();
+      // A document transfer carries no filter options: its pages keep their depth.
+      List<RasterImage> output = pages.Select(x => Filter(x, options.filterOptions, target.target, options.transferType == TransferType.Document, token)).ToList();
       switch (target.target)
       {
         case TransferTargetType.File:
@@ -636,12 +653,15 @@ namespace GS.Logic.TaskWrapper
       return CtxResult.OK;
     }
 
-    private static RasterImage Filter(RasterImage page, FilterCollectionOptions options, TransferTargetType target, CancellationToken token)
+    private static RasterImage Filter(RasterImage page, FilterCollectionOptions options, TransferTargetType target, bool keepDepth, CancellationToken token)
     {
       RasterImage image = ImageFilters.ApplyLut(page, options.lutOptions, token);
       image = ImageFilters.Scale(image, options.scaleOptions, token);
       image = ImageFilters.Fit(image, options.fitOptions, token);
-      image = ImageFilters.ColorDepth(image, options.colorDepthOptions, token);
+      if (!keepDepth)
+      {
+        image = ImageFilters.ColorDepth(image, options.colorDepthOptions, token);
+      }
       if (target == TransferTargetType.Printer)
       {
         image = ImageFilters.CropMargins(image, options.printerMarginOptions, token);

@@ -57,7 +57,8 @@ namespace GS.Logic.TaskWrapper.Engine
       PixelFormat format = gray ? PixelFormats.Gray8 : PixelFormats.Bgr24;
       BitmapSource converted = source.Format == format ? source : new FormatConvertedBitmap(source, format, null, 0);
       double dpi = source.DpiX > 0 ? source.DpiX : 96;
-      var image = new RasterImage(source.PixelWidth, source.PixelHeight, gray ? 1 : 3, dpi, gray ? ColorDepthType.Gray8 : ColorDepthType.Bgr32);
+      ColorDepthType depth = source.Format == PixelFormats.BlackWhite ? ColorDepthType.Bw1 : gray ? ColorDepthType.Gray8 : ColorDepthType.Bgr32;
+      var image = new RasterImage(source.PixelWidth, source.PixelHeight, gray ? 1 : 3, dpi, depth);
       converted.CopyPixels(image.Pixels, image.Stride, 0);
       return image;
     }
