@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -113,6 +114,12 @@ namespace JalvaRex
             // load persisted settings
             sharedState.Settings.System = SystemSettings.Deserialize();
             Log.WriteLine(Log.Level.Info, SerializationHelper.Serialize(sharedState.Settings.System));
+
+            // the language chosen in the regional settings applies from the start after it was saved
+            if (sharedState.Settings.System.Language != DataTypes.Language.None)
+            {
+                CultureInfo.DefaultThreadCurrentUICulture = CultureInfo.CurrentUICulture = new CultureInfo(sharedState.Settings.System.Language.IsoName());
+            }
 
             // use default settings if preset is locked in or parameters for install mode (prio 1)
             if (sharedState.Settings.System.UseDefaultSettingsOnStartup)

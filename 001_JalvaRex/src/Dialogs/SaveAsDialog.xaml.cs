@@ -40,9 +40,9 @@ namespace JalvaRex.Dialogs
             DataContext = this;
 
             this.sharedState = sharedState;
-            // Null when there is no current page; UpdateFormat then finds no file type matching a
-            // null extension, and First throws.
-            this.currentPath = sharedState.Settings.Temporary.CurrentPage?.Image;
+            // A scan to the printer or to e-mail has no current page; it starts from the path a
+            // save would write.
+            this.currentPath = sharedState.Settings.Temporary.CurrentPage?.Image ?? sharedState.Settings.Preview.File.GeneratePath(false);
             // firstTime forces the panels to be set up even though currentFileType already starts
             // at the default FileType value.
             this.UpdateFormat(true);
@@ -330,7 +330,9 @@ namespace JalvaRex.Dialogs
         /// </summary>
         private void OKButton_Click(object sender, RoutedEventArgs e)
         {
-            // File
+            // File; without a current page the saved file becomes it
+            this.sharedState.Settings.Temporary.CurrentPage ??=
+                new Document.Page { ImageFileType = this.currentFileType };
             this.sharedState.Settings.Temporary.CurrentPage.Image =
                 this.currentPath;
 

@@ -12,11 +12,13 @@ namespace JalvaRex.Helpers
 
 		private static void ShutdownApplication()
 		{
-			// Set before Shutdown so closing handlers that run during shutdown can see the program
-			// is exiting on purpose.
+			// Set before the close so closing handlers can see the program is exiting on purpose.
 			IsClosingProgram = true;
 
-			System.Windows.Application.Current.Shutdown();
+			// Closing the main window, not shutting down, lets its closing handler ask about unsaved
+			// changes, keep the program open on Cancel, and clean up; the program ends with its last
+			// window.
+			System.Windows.Application.Current.MainWindow.Close();
 		}
 
 		/// <summary>
