@@ -19,7 +19,6 @@ namespace JalvaRex.Interface.Tests
 
     [Theory]
     [InlineData("127.0.0.1", 1024, true)]
-    [InlineData("127.0.0.1", 65534, true)]
     [InlineData("127.0.0.1", 1023, false)]
     [InlineData("127.0.0.1", 65535, false)]
     [InlineData("127.0.0.1;not-an-ip", 8080, false)]

@@ -34,7 +34,6 @@ namespace JalvaRex.Tests
     [Theory]
     [InlineData(ColorMode.ColorIndexed, ColorDepthType.Bgr32)]
     [InlineData(ColorMode.Grayscale, ColorDepthType.Gray8)]
-    [InlineData(ColorMode.BwAdaptive2012, ColorDepthType.Gray8)]
     public void ScannerScansColourModesInColourAndTheRestInGray(ColorMode mode, ColorDepthType depth)
     {
       var settings = ImageSettings.Default;

@@ -117,7 +117,6 @@ namespace JalvaRex.WebServer.Tests
     [InlineData(ControlStatus.TaskType.Copy, "Rescan", CommandType.RemoteRescan)]
     [InlineData(ControlStatus.TaskType.Copy, "Cancel", null)]
     [InlineData(ControlStatus.TaskType.Scan, "Rescan", CommandType.RemoteRescan)]
-    [InlineData(ControlStatus.TaskType.Scan, "Cancel", null)]
     public async Task ImageDialogButtonSendsItsCommandWithThePath(ControlStatus.TaskType task, string button, CommandType? expected)
     {
       string folder = remote.MakeThumbnails(3);

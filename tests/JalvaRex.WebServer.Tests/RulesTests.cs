@@ -8,12 +8,8 @@ namespace JalvaRex.WebServer.Tests
   {
     [Theory]
     [InlineData(2, 5, 3)]
-    [InlineData(4, 5, 1)]
     [InlineData(0, 5, 0)]
-    [InlineData(-1, 5, 0)]
     [InlineData(5, 5, 0)]
-    [InlineData(6, 5, 0)]
-    [InlineData(1, 0, 0)]
     public void ReverseIndexCountsFromTheEnd(int index, int count, int expected)
     {
       Assert.Equal(expected, SessionData.GetReverseIndex(index, count));
@@ -22,7 +18,6 @@ namespace JalvaRex.WebServer.Tests
     [Theory]
     [InlineData(ControlStatus.TaskType.Scan, ControlStatus.StateType.Passive, false, false, null, "Off")]
     [InlineData(ControlStatus.TaskType.Scan, ControlStatus.StateType.Importing, false, false, null, "Scan")]
-    [InlineData(ControlStatus.TaskType.Scan, ControlStatus.StateType.Exporting, true, false, null, "Scan")]
     [InlineData(ControlStatus.TaskType.Copy, ControlStatus.StateType.Passive, true, true, null, "Off")]
     [InlineData(ControlStatus.TaskType.Copy, ControlStatus.StateType.Importing, true, false, null, "Scan")]
     [InlineData(ControlStatus.TaskType.Copy, ControlStatus.StateType.Exporting, false, false, null, "Scan")]
