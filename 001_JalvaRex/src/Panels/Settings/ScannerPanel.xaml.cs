@@ -55,7 +55,7 @@ namespace JalvaRex.Panels.Settings
             CurrentScanner = SharedState.ScannerInterface.ScannerName;
             UpdateDemoScannerName();
 
-            // The null item gives the combo box a blank row between the search entry and the
+            // The null item gives the combo box a separator between the search entry and the
             // scanner list.
             var input = new List<ValueTextEntry<int>>
             {
