@@ -29,8 +29,8 @@ namespace JalvaRex.Panels.Settings
         protected override void OnSettingsUpdated(object sender, System.EventArgs e)
         {
             // Each file type keeps its own compression, so only the DWF one is shown, and only
-            // while DWF is the chosen file type.
-            Visibility = SharedState.Settings.Scan.File.FileType == FileType.Dwf ? Visibility.Visible : Visibility.Collapsed;
+            // while DWF is the chosen file type and the scan is written in black and white.
+            Visibility = SharedState.Settings.Scan.File.FileType == FileType.Dwf && SharedState.Settings.Scan.Image.ColorMode.IsBwGroup() ? Visibility.Visible : Visibility.Collapsed;
 
             // SelectedValue is set only when it differs, so OnSettingsUpdated does not fire the
             // selection handler again.

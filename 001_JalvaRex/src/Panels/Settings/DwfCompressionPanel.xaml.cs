@@ -49,8 +49,8 @@ namespace JalvaRex.Panels.Settings
         protected override void OnSettingsUpdated(object sender, EventArgs e)
         {
             // Each file type keeps its own compression, so this one is shown only while DWF is
-            // the chosen file type.
-            Visibility = SharedState.Settings.Scan.File.FileType == FileType.Dwf ? Visibility.Visible : Visibility.Collapsed;
+            // the chosen file type and the scan is written in colour or grey.
+            Visibility = SharedState.Settings.Scan.File.FileType == FileType.Dwf && !SharedState.Settings.Scan.Image.ColorMode.IsBwGroup() ? Visibility.Visible : Visibility.Collapsed;
 
             // Controls
             var compression = SharedState.Settings.Scan.File.DwfCompression.ToString(Culture.UICulture);
