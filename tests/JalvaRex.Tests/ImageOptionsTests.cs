@@ -46,6 +46,17 @@ namespace JalvaRex.Tests
     }
 
     [Fact]
+    public void InvertInAThresholdModeDiffersFromThePreset()
+    {
+      var preset = ImageSettings.Default;
+      preset.ColorMode = ColorMode.BwThreshold;
+      var current = (ImageSettings)preset.Clone();
+      current.Invert = !preset.Invert;
+
+      Assert.False(current.EqualsPresetParameters(preset));
+    }
+
+    [Fact]
     public void ScaleBySizeFitsTheCropInTheBox()
     {
       var settings = ImageSettings.Default;

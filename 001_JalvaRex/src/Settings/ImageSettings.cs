@@ -169,7 +169,7 @@ namespace JalvaRex.Settings
 			if (other is null)
 				return false;
 
-			if (Rotation != other.Rotation || Mirror != other.Mirror)
+			if (Rotation != other.Rotation || Mirror != other.Mirror || Invert != other.Invert)
 				return false;
 
 			if (Scale != other.Scale)
@@ -206,7 +206,7 @@ namespace JalvaRex.Settings
 			}
 			else
 			{
-				if (Invert != other.Invert || Gamma != other.Gamma || BwPointMethod != other.BwPointMethod)
+				if (Gamma != other.Gamma || BwPointMethod != other.BwPointMethod)
 					return false;
 
 				// Automatic points are detected per image, so only manual points belong to the
