@@ -94,6 +94,12 @@ namespace JalvaRex.Tests
 
       Assert.False(settings.CropToFrame(new RectangleF(60, 0, 10, 10), new Size(100, 50)));
       Assert.Equal(new RectangleF(80, 40, 20, 10), settings.Crop);
+
+      // Turned a quarter and aligned by 6 degrees, a frame around a wide block keeps it whole.
+      settings.Mirror = false;
+      settings.Alignment = 6;
+      Assert.True(settings.CropToFrame(new RectangleF(233, 268, 46, 72), new Size(400, 300)));
+      Assert.True(settings.Crop.Contains(new RectangleF(250, 40, 60, 30)));
     }
 
     [Fact]

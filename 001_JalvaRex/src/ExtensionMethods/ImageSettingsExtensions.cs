@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Linq;
 using CtxLog;
 using GS.Logic.OS;
 using GS.Logic.TaskWrapper.Filter;
@@ -48,8 +49,10 @@ namespace JalvaRex.ExtensionMethods
         {
             var options = new MemoryReaderOptions();
             settings.FillMemoryOptions(ref options);
-            var crop = RotationHelper.FromRotatedCoordinates(frame, options.RotateInDegrees, options.horizontalFlip, imageSize);
-            crop = RectangleF.FromLTRB(MathF.Round(crop.Left), MathF.Round(crop.Top), MathF.Round(crop.Right), MathF.Round(crop.Bottom));
+            // The bounds of the frame's four corners hold all that was framed at any angle.
+            var corners = new[] { new PointF(frame.Left, frame.Top), new PointF(frame.Right, frame.Top), new PointF(frame.Left, frame.Bottom), new PointF(frame.Right, frame.Bottom) }
+                .Select(corner => RotationHelper.FromRotatedCoordinates(corner, options.RotateInDegrees, options.horizontalFlip, imageSize)).ToList();
+            var crop = RectangleF.FromLTRB(MathF.Round(corners.Min(c => c.X)), MathF.Round(corners.Min(c => c.Y)), MathF.Round(corners.Max(c => c.X)), MathF.Round(corners.Max(c => c.Y)));
             crop.Intersect(new RectangleF(PointF.Empty, imageSize));
             if (crop.Width < 1 || crop.Height < 1)
                 return false;
