@@ -150,13 +150,13 @@ namespace JalvaRex.Remote
         /// set may ask the user at the desktop, and the remote's answer to that question comes
         /// through the same pipe.
         /// </summary>
-        private bool OnGui(Func<bool> action)
+        private bool OnGui(Action action)
         {
             sharedState.GuiContext.Post(x => action(), null);
             return true;
         }
 
-        private bool SetMode(CommandType type, bool enable)
+        private void SetMode(CommandType type, bool enable)
         {
             var scan = sharedState.Settings.Scan.Scan;
             string label;
@@ -175,7 +175,7 @@ namespace JalvaRex.Remote
                     // Ending the set closes its document first; a refused close keeps the set.
                     if (!enable && sharedState.DocumentHandler.Mode == DocumentMode.Multipage && !sharedState.DocumentHandler.Close(this, sharedState))
                     {
-                        return false;
+                        return;
                     }
                     scan.Multipage = enable;
                     label = Properties.Resources.MultipagePanel_MultiPageLabel;
@@ -183,15 +183,14 @@ namespace JalvaRex.Remote
             }
 
             sharedState.Update.SendSettingsUpdated(UpdateType.ScanSetup, label ?? "", enable.OnOffText());
-            return true;
         }
 
-        private bool SelectPreset(string name)
+        private void SelectPreset(string name)
         {
             var preset = sharedState.Presets.Get().FirstOrDefault(x => x.PresetName == name);
             if (preset == null)
             {
-                return false;
+                return;
             }
 
             var settings = sharedState.Settings;
@@ -201,19 +200,18 @@ namespace JalvaRex.Remote
             settings.Preset.ReplaceTags(scannerInterface.Model);
             settings.Preset.CopyPresetTo(settings.Scan);
             sharedState.Update.SendSettingsUpdated(UpdateType.ScanSetup, Properties.Resources.PresetPanel_Label ?? "", preset.PresetName);
-            return true;
         }
 
         /// <summary>
         /// The remote lists the localized scanner names; the scanner is selected by its hardcoded one.
         /// </summary>
-        private bool SelectScanner(string name)
+        private void SelectScanner(string name)
         {
             var scanners = scannerInterface.ScannerList;
             int index = scanners.Localized.IndexOf(name);
             if (index < 0 || index >= scanners.Hardcoded.Count)
             {
-                return false;
+                return;
             }
 
             if (index == 0)
@@ -235,13 +233,12 @@ namespace JalvaRex.Remote
                 settings.Preset.CopyPresetTo(settings.Scan);
             }
             sharedState.Update.SendSettingsUpdated(UpdateType.ScanSetup, Properties.Resources.ScannerPanel_Label ?? "", scanner);
-            return true;
         }
 
         /// <summary>
         /// The output panel's file entry selects file output; any other name is a printer.
         /// </summary>
-        private bool SelectOutput(string name)
+        private void SelectOutput(string name)
         {
             var scan = sharedState.Settings.Scan;
             if (name == Properties.Resources.OutputPanel_FileEntry)
@@ -254,7 +251,7 @@ namespace JalvaRex.Remote
                 int index = printerInterface.Printers.Localized.IndexOf(name);
                 if (index < 0)
                 {
-                    return false;
+                    return;
                 }
 
                 string printer = printerInterface.Printers.Hardcoded[index];
@@ -267,7 +264,6 @@ namespace JalvaRex.Remote
             }
 
             sharedState.Update.SendSettingsUpdated(UpdateType.ScanSetup, Properties.Resources.OutputPanel_Label ?? "", name);
-            return true;
         }
     }
 }
