@@ -21,7 +21,7 @@ namespace JalvaRex.Interface
     public string[] WebSiteUrls()
     {
       return IPList.Split(';')
-        .Select(x => $"http://{x}:{Port}")
+        .Select(x => x.Contains(':') ? $"http://[{x}]:{Port}" : $"http://{x}:{Port}")
         .ToArray();
     }
 
@@ -29,7 +29,7 @@ namespace JalvaRex.Interface
     {
       get
       {
-        var ipValid = IPList
+        var ipValid = IPList != null && IPList
           .Split(';')
           .All(x => IPAddress.TryParse(x, out var _));
         // Only ports 1024 to 65534 pass; 1023 and 65535 are both rejected.

@@ -37,9 +37,9 @@ namespace JalvaRex.Interface
 
     public async Task<Response> SendCommandAsync(Command command, CancellationToken cancellationToken = default)
     {
-      // Only RemoteGetInfo goes over the status channel; every other command, including
-      // RemoteCancel, uses the work channel.
-      if (command.CommandType == CommandType.RemoteGetInfo)
+      // RemoteGetInfo and RemoteCancel go over the status channel, so a cancel does not queue
+      // behind a running work command; every other command uses the work channel.
+      if (command.CommandType == CommandType.RemoteGetInfo || command.CommandType == CommandType.RemoteCancel)
       {
         return await SendCommandAsync(command, sendStatusSemaphore, statusChannel, cancellationToken);
       }

@@ -22,6 +22,7 @@ namespace JalvaRex.Interface.Tests
     [InlineData("127.0.0.1", 1023, false)]
     [InlineData("127.0.0.1", 65535, false)]
     [InlineData("127.0.0.1;not-an-ip", 8080, false)]
+    [InlineData(null, 8080, false)]
     public void SavedConfigLoadsOnlyWhenValid(string ipList, int port, bool valid)
     {
       new HostingConfig { IPList = ipList, Port = port }.Save(folder);

@@ -44,6 +44,42 @@ namespace JalvaRex.Interface.Tests
     }
 
     [Fact]
+    public async Task CancelGetsThroughWhileAWorkCommandRuns()
+    {
+      var baseName = "JalvaRexTest_" + Guid.NewGuid().ToString("N");
+      var listener = new IPC(baseName);
+      using var scanRunning = new ManualResetEventSlim();
+      using var cancelled = new ManualResetEventSlim();
+      var scanSawCancel = false;
+      listener.CommandReceived += (sender, args) =>
+      {
+        if (args.Command.CommandType == CommandType.RemoteScan)
+        {
+          scanRunning.Set();
+          scanSawCancel = cancelled.Wait(TimeSpan.FromSeconds(5));
+        }
+        else
+        {
+          cancelled.Set();
+        }
+        args.Response = new Response { OK = true };
+      };
+      using var cts = new CancellationTokenSource(TimeSpan.FromSeconds(20));
+      var listening = listener.ListenForCommandsAsync(cts.Token);
+
+      var sender = new IPC(baseName);
+      var scan = sender.SendCommandAsync(new Command { CommandType = CommandType.RemoteScan, Data = "" }, cts.Token);
+      Assert.True(scanRunning.Wait(TimeSpan.FromSeconds(10)));
+      var cancel = await sender.SendCommandAsync(new Command { CommandType = CommandType.RemoteCancel, Data = "" }, cts.Token);
+
+      Assert.True(cancel.OK);
+      Assert.True((await scan).OK);
+      Assert.True(scanSawCancel);
+      cts.Cancel();
+      await listening;
+    }
+
+    [Fact]
     public async Task HandlerWithoutResponseGivesNotOK()
     {
       var response = await SendThroughPipes(new Command { CommandType = CommandType.RemoteScan, Data = "" }, (sender, args) => { });

@@ -67,6 +67,22 @@ namespace JalvaRex.WebServer.Tests
       Assert.Empty(desktop.Commands);
     }
 
+    /// <summary> The page reloads when the polled status differs, so the status carries the thumbnails. </summary>
+    [Fact]
+    public async Task StatusPollCarriesTheThumbnails()
+    {
+      string folder = remote.MakeThumbnails(1);
+      await using var desktop = new DesktopSide(Status(new ControlStatus(), folder));
+      using var browser = new Browser();
+
+      await browser.Open(new System.Uri(remote.BaseUri, "v1/RemoteStatus/GetRemoteStatus"));
+
+      var status = Interface.Helpers.IPCSerializationHelper.Deserialize<RemoteStatus>(browser.Html);
+      var thumbnail = Assert.Single(status.Thumbnails.Items);
+      Assert.Equal(Path.Combine(folder, "1.tif.thumb.jpg"), thumbnail.FilePath);
+      Assert.Equal("1.tif", thumbnail.Filename);
+    }
+
     [Theory]
     [InlineData("ModeBatchClicked", CommandType.RemoteSetBatchMode, "true")]
     [InlineData("ModePreviewClicked", CommandType.RemoteSetPreviewMode, "false")]

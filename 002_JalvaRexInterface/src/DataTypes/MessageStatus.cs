@@ -61,14 +61,14 @@ namespace JalvaRex.Interface.DataTypes
         {
             // The null test uses 'is null' rather than '==' so it does not call back into the
             // overloaded operator. Strings compare by value and case-sensitively, and two null
-            // titles match. Because && binds tighter than ||, each list clause reads (both null)
-            // || (same items in the same order), so ["OK", "Cancel"] and ["Cancel", "OK"] count as
-            // different.
+            // titles match. Each list clause reads (both null) || (both set and the same items in
+            // the same order), so a null and a set list differ, and ["OK", "Cancel"] and
+            // ["Cancel", "OK"] count as different.
             return !(other is null) &&
                 HasMessage == other.HasMessage &&
                 Title == other.Title &&
-                (TextSections is null && other.TextSections is null || TextSections.SequenceEqual(other.TextSections)) &&
-                (Buttons is null && other.Buttons is null || Buttons.SequenceEqual(other.Buttons));
+                (TextSections is null && other.TextSections is null || TextSections != null && other.TextSections != null && TextSections.SequenceEqual(other.TextSections)) &&
+                (Buttons is null && other.Buttons is null || Buttons != null && other.Buttons != null && Buttons.SequenceEqual(other.Buttons));
         }
 
         /// <summary>

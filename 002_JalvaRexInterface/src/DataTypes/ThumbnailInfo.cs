@@ -4,16 +4,16 @@ using System.IO;
 namespace JalvaRex.Interface.DataTypes
 {
   /// <summary>
-  /// Public fields, since System.Text.Json skips fields by default, so these are not serialized.
+  /// Public properties, since System.Text.Json skips fields by default.
   /// </summary>
   public struct ThumbnailInfo
   {
-    public string FilePath;
-    public string Filename;
-    public string Url;
-    public DateTime Timestamp;
+    public string FilePath { get; set; }
+    public string Filename { get; set; }
+    public string Url { get; set; }
+    public DateTime Timestamp { get; set; }
 
-    public bool IsAvailable;
+    public bool IsAvailable { get; set; }
 
     /// <summary>
     /// Derived from Filename, not FilePath.

@@ -35,10 +35,10 @@ namespace JalvaRex.Interface.DataTypes
             // Session must match exactly, including case. Items are compared in order with the
             // default equality comparer for ThumbnailInfo, so the result follows whatever equality
             // that type defines, and the same cells in a different order count as a change. Both
-            // lists being null also counts as equal.
+            // lists being null also counts as equal; a null and a set list differ.
             return !(other is null) &&
                 Session == other.Session &&
-                (Items is null && other.Items is null || Items.SequenceEqual(other.Items));
+                (Items is null && other.Items is null || Items != null && other.Items != null && Items.SequenceEqual(other.Items));
         }
 
         /// <summary>
