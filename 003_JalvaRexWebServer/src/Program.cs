@@ -62,9 +62,9 @@ namespace JalvaRex.WebServer
             }
 
             var mutexsecurity = new System.Security.AccessControl.MutexSecurity();
-            // The rule denies every access to Everyone; it applies only to the newly created
-            // mutex, and opening an existing one still reports it as not new.
-            var mrule = new System.Security.AccessControl.MutexAccessRule(new System.Security.Principal.SecurityIdentifier(System.Security.Principal.WellKnownSidType.WorldSid, null), System.Security.AccessControl.MutexRights.FullControl, System.Security.AccessControl.AccessControlType.Deny);
+            // The rule allows every access to Everyone, so a second instance can open the existing
+            // mutex, which then reports it as not new.
+            var mrule = new System.Security.AccessControl.MutexAccessRule(new System.Security.Principal.SecurityIdentifier(System.Security.Principal.WellKnownSidType.WorldSid, null), System.Security.AccessControl.MutexRights.FullControl, System.Security.AccessControl.AccessControlType.Allow);
 
             mutexsecurity.AddAccessRule(mrule);
             // The mutex is kept in a static field so it lives as long as the process and the name
