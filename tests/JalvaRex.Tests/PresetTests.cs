@@ -30,6 +30,21 @@ namespace JalvaRex.Tests
     }
 
     [Fact]
+    public void ScannerProfileCountsOnlyWhenItIsChosenByHand()
+    {
+      var preset = ColorManagementSettings.Default;
+      preset.AutoScannerProfile = false;
+      preset.ScannerProfile = "Preset.icc";
+      var current = (ColorManagementSettings)preset.Clone();
+      current.ScannerProfile = "Other.icc";
+
+      Assert.False(current.EqualsPresetParameters(preset));
+
+      current.AutoScannerProfile = preset.AutoScannerProfile = true;
+      Assert.True(current.EqualsPresetParameters(preset));
+    }
+
+    [Fact]
     public void PresetCloneKeepsThePrinterMargins()
     {
       var preset = TaskSettings.Default;

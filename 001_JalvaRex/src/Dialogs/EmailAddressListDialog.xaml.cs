@@ -158,7 +158,7 @@ namespace JalvaRex.Dialogs
 
         public override List<string> GetRemoteTexts()
         {
-            return new List<string>() { Properties.Resources.PresetDialog_Title };
+            return new List<string>() { Properties.Resources.EmailAddressListDialog_Title };
         }
     }
 }

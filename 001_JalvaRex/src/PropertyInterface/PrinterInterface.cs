@@ -153,10 +153,9 @@ namespace JalvaRex.PropertyInterface
                 var driverUpdated = await DriverName.UpdateEnumeration().ConfigureAwait(true);
                 updated |= printerUpdated || driverUpdated;
 
-                // Blocking on Result does not wait here, because UpdateEnumeration above has just
-                // filled the cache unless the property is unsupported or failed.
-                Printers = Printer.GetEnumeration().Result;
-                DriverNames = DriverName.GetEnumeration().Result;
+                // Awaited, not blocked on: an unsupported or failed property fetches again here.
+                Printers = await Printer.GetEnumeration().ConfigureAwait(true);
+                DriverNames = await DriverName.GetEnumeration().ConfigureAwait(true);
 
                 if (Printers.Hardcoded.Count == DriverNames.Hardcoded.Count)
                     break;
@@ -199,9 +198,12 @@ namespace JalvaRex.PropertyInterface
                 var bidirPaperSourceWidthUpdated = await BidirPaperSourceWidth.UpdateEnumeration().ConfigureAwait(true);
                 updated |= bidirPaperSourceNameUpdated || bidirPaperSourceMediaUpdated || bidirPaperSourceWidthUpdated;
 
-                // This condition checks the printer and driver lists, not the paper-source lists
-                // updated in this loop, so it usually ends after one pass.
-                if (Printer.GetEnumeration().Result.Hardcoded.Count == DriverName.GetEnumeration().Result.Hardcoded.Count)
+                // The three paper-source lists are fetched separately and are paired by index, so
+                // they are re-fetched until their counts match.
+                var names = await BidirPaperSourceName.GetEnumeration().ConfigureAwait(true);
+                var medias = await BidirPaperSourceMedia.GetEnumeration().ConfigureAwait(true);
+                var widths = await BidirPaperSourceWidth.GetEnumeration().ConfigureAwait(true);
+                if (names.Hardcoded.Count == medias.Hardcoded.Count && names.Hardcoded.Count == widths.Hardcoded.Count)
                     break;
             }
 

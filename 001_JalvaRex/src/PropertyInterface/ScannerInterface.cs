@@ -187,18 +187,18 @@ namespace JalvaRex.PropertyInterface
                 var s = await Scanner.Get().ConfigureAwait(true);
                 ScannerName = s.Hardcoded;
                 Model = ScannerName.ParseScannerModel();
-                var isRealScanner = await task.IsPropertySupported("ctxScannerProp_naIsRealScanner").ConfigureAwait(true);
-                if (isRealScanner)
+                var isDemoScanner = !await task.IsPropertySupported("ctxScannerProp_naIsRealScanner").ConfigureAwait(true);
+                if (!isDemoScanner)
                 {
                     // The property is only read when the scanner reports it as supported; a
                     // reading of 0 turns the flag true, any other value turns it false.
-                    isRealScanner = (await task.GetPropertyValue<int>("ctxScannerProp_naIsRealScanner").ConfigureAwait(true)).Value == 0;
+                    isDemoScanner = (await task.GetPropertyValue<int>("ctxScannerProp_naIsRealScanner").ConfigureAwait(true)).Value == 0;
                 }
 
                 // IsDemoScanner takes the flag computed above: true when the property is
                 // unsupported, or when it reads 0. BatchSupported and IsScannerReady both depend
                 // on this value.
-                IsDemoScanner = isRealScanner;
+                IsDemoScanner = isDemoScanner;
 
                 // Colour defaults to true when the scanner does not report RGB support, and is
                 // only read back when the property exists; then any non-zero value means colour.

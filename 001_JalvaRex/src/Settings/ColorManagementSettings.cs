@@ -49,9 +49,9 @@ namespace JalvaRex.Settings
 			if (!Enabled) return true;
 
 			if (AutoScannerProfile != other.AutoScannerProfile) return false;
-			// The profile name is compared only when the automatic profile is on; with it off a
-			// differing name still matches.
-			if (AutoScannerProfile && ScannerProfile != other.ScannerProfile) return false;
+			// The profile name is compared only when the automatic profile is off; with it on the
+			// manual name is not used, so a differing name still matches.
+			if (!AutoScannerProfile && ScannerProfile != other.ScannerProfile) return false;
 
 			if (ColorSpace != other.ColorSpace) return false;
 			if (ColorSpaceIntent != other.ColorSpaceIntent) return false;

@@ -57,8 +57,7 @@ namespace JalvaRex.Settings
 		};
 
 		/// <summary>
-		/// Smtp is deep-cloned so the copy does not share mutable SMTP state. PresetsVersion is
-		/// reset to the helper default rather than copied from this instance.
+		/// Smtp is deep-cloned so the copy does not share mutable SMTP state.
 		/// </summary>
 		public object Clone() => new SystemSettings
 		{
@@ -77,7 +76,7 @@ namespace JalvaRex.Settings
 			ShowStartupHelp = ShowStartupHelp,
 			AllowPip = AllowPip,
 			Smtp = (SmtpSettings)Smtp.Clone(),
-			PresetsVersion = SettingsHelper.PresetVersionDefault
+			PresetsVersion = PresetsVersion
 		};
 
 		private static string GetXmlPath() => Path.Combine(PathHelper.GetSystemSettingsXmlPath(), "System.xml");

@@ -60,9 +60,7 @@ namespace JalvaRex.Panels.SettingGroups
         {
             if (CollapsibleGroup != null)
             {
-                // Hidden keeps the group's layout space, unlike Collapsed, so the header does not
-                // shift.
-                CollapsibleGroup.Visibility = Visibility.Hidden;
+                CollapsibleGroup.Visibility = Visibility.Collapsed;
             }
         }
     }

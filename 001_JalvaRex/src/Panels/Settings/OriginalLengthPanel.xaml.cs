@@ -73,8 +73,9 @@ namespace JalvaRex.Panels.Settings
         {
             // Text that cannot be parsed, including an empty box, becomes 0.
             float length = UnitsHelper.FromUnits(LengthTextBox.Text.ParseFloat().Default(0), SharedState.Settings.System.Units);
-            // Exact comparison: any float difference counts as a change and sends an update.
-            if (SharedState.Settings.Scan.Scan.Length != length)
+            // A value that shows the same with two decimals is no change, so the rounding of the
+            // display is not written back.
+            if (length.ToUnits(SharedState.Settings.System.Units).ToString("F2", Culture.UICulture) != SharedState.Settings.Scan.Scan.Length.ToUnits(SharedState.Settings.System.Units).ToString("F2", Culture.UICulture))
             {
                 SharedState.Settings.Scan.Scan.Length = length;
                 SharedState.Update.SendSettingsUpdated(

@@ -65,9 +65,9 @@ namespace JalvaRex.Panels.Settings
         {
             // Unparseable or empty text becomes a width of 0.
             float width = UnitsHelper.FromUnits(WidthTextBox.Text.ParseFloat().Default(0), SharedState.Settings.System.Units);
-            // Differences of 0.001 or less are ignored to absorb rounding from the two-decimal
-            // display.
-            if (Math.Abs(SharedState.Settings.Scan.Scan.Width - width) > 0.001)
+            // A value that shows the same with two decimals is no change, so the rounding of the
+            // display is not written back.
+            if (width.ToUnits(SharedState.Settings.System.Units).ToString("F2", Culture.UICulture) != SharedState.Settings.Scan.Scan.Width.ToUnits(SharedState.Settings.System.Units).ToString("F2", Culture.UICulture))
             {
                 // The width is capped at the scanner's maximum; the update then shows the clamped
                 // value, not the typed one.

@@ -65,9 +65,9 @@ namespace JalvaRex.Panels.Settings
         {
             // Unparseable or empty text becomes an offset of 0.
             float yOffset = UnitsHelper.FromUnits(YOffsetTextBox.Text.ParseFloat().Default(0), SharedState.Settings.System.Units);
-            // Differences of 0.001 or less are ignored, so the round trip through two decimals
-            // does not send spurious updates.
-            if (Math.Abs(SharedState.Settings.Scan.Scan.YOffset - yOffset) > 0.001)
+            // A value that shows the same with two decimals is no change, so the rounding of the
+            // display is not written back.
+            if (yOffset.ToUnits(SharedState.Settings.System.Units).ToString("F2", Culture.UICulture) != SharedState.Settings.Scan.Scan.YOffset.ToUnits(SharedState.Settings.System.Units).ToString("F2", Culture.UICulture))
             {
                 SharedState.Settings.Scan.Scan.YOffset = yOffset;
                 SharedState.Update.SendSettingsUpdated(

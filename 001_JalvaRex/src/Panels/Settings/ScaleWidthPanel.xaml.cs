@@ -67,9 +67,9 @@ namespace JalvaRex.Panels.Settings
             // Text that does not parse keeps the current width.
             float current = UnitsHelper.ToUnits(SharedState.Settings.Preview.Image.ScaleWidth, SharedState.Settings.System.Units);
             float width = UnitsHelper.FromUnits(ScaleWidthTextBox.Text.ParseFloat().Default(current), SharedState.Settings.System.Units);
-            // Differences of 0.001 or less are ignored to absorb rounding from the two-decimal
-            // display.
-            if (Math.Abs(SharedState.Settings.Preview.Image.ScaleWidth - width) > 0.001)
+            // A value that shows the same with two decimals is no change, so the rounding of the
+            // display is not written back.
+            if (width.ToUnits(SharedState.Settings.System.Units).ToString("F2", Culture.UICulture) != current.ToString("F2", Culture.UICulture))
             {
                 SharedState.Settings.Preview.Image.ScaleWidth = width;
                 SendSettingsUpdated();
