@@ -304,8 +304,16 @@ namespace JalvaRex
         private async Task ApplyInitializationInternal()
         {
             sharedState.ApplyTask(task);
-            await sharedState.PrinterInterface.UpdateBidirInfo().ConfigureAwait(true);
-            await sharedState.ScannerInterface.Update().ConfigureAwait(true);
+            // A failed device update is logged, and the handlers below are still started.
+            try
+            {
+                await sharedState.PrinterInterface.UpdateBidirInfo().ConfigureAwait(true);
+                await sharedState.ScannerInterface.Update().ConfigureAwait(true);
+            }
+            catch (Exception ex)
+            {
+                Log.LogException(ex);
+            }
 
             // start handlers
             usbMonitor = new UsbMonitor(sharedState.Events);

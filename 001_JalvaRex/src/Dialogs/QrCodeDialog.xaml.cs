@@ -50,6 +50,7 @@ public partial class QrCodeDialog : BaseDialogWindow
 
     private void OKButton_Click(object sender, RoutedEventArgs e)
     {
+        DialogResult = true;
         Close();
     }
 

@@ -505,7 +505,7 @@ namespace JalvaRex.Dialogs
         public override List<String> GetRemoteTexts() =>
             new List<String>()
             {
-                SW.PaperSizesDialog_Title,
+                SW.SaveAsDialog_Title,
                 (string)this.PathLabel.Content
             };
 

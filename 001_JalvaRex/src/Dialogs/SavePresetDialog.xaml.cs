@@ -59,7 +59,7 @@ namespace JalvaRex.Dialogs
 
 				case OutputType.Email:
 					this.FileGroupCheckBox.Visibility = this.FileGroupLabel.Visibility = Visibility.Visible;
-					this.EmailGroupCheckBox.Visibility = this.FileGroupLabel.Visibility = Visibility.Visible;
+					this.EmailGroupCheckBox.Visibility = this.EmailGroupLabel.Visibility = Visibility.Visible;
 					this.PrinterGroupCheckBox.Visibility = this.PrinterGroupLabel.Visibility = Visibility.Collapsed;
 					break;
 

@@ -83,13 +83,8 @@ namespace JalvaRex.Helpers
         /// <returns>The rectangle in rotated absolute coordinates</returns>
         public static RectangleF ToRotatedCoordinates(RectangleF rect, double rotationDegrees, bool mirror, Size imageSize)
         {
+            // The center is mirrored as it is, whatever the width, so FromRotatedCoordinates undoes it.
             PointF center = new PointF(rect.Left + rect.Width / 2, rect.Top + rect.Height / 2);
-            // If a mirroring is performed on a rectangle with an odd width,
-            // the center after mirroring has to move to stay on the same position
-            if (mirror && 1 == rect.Width % 2)
-            {
-                center.X += 1;
-            }
             center = ToRotatedCoordinates(center, rotationDegrees, mirror, imageSize);
             // Only the size of a rectangle rotated by about ±90 degrees is swapped. At other
             // angles the original size is kept, and the result is not a bounding box.

@@ -39,13 +39,12 @@ namespace JalvaRex.Panels
                 PresetSummaryGroupPanel,
             };
 
-            // EmailGroupPanel is not listed, so AutoCollapsePanels never collapses it and the
-            // header guard never resets it.
             CollapsibleCheckboxes = new List<CheckBox>
             {
                 DocumentGroupPanel.HeaderCheckBox,
                 ScannerGroupPanel.HeaderCheckBox,
                 FileGroupPanel.HeaderCheckBox,
+                EmailGroupPanel.HeaderCheckBox,
                 PrinterGroupPanel.HeaderCheckBox,
                 ColorManagementGroupPanel.HeaderCheckBox,
                 PresetSummaryGroupPanel.HeaderCheckBox,

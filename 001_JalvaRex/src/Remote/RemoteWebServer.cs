@@ -28,7 +28,7 @@ namespace JalvaRex.Remote
                 CreateNoWindow = true,
                 UseShellExecute = false
             };
-            Process.Start(startinfo);
+            Process.Start(startinfo)?.Dispose();
         }
 
         public void Stop()
@@ -62,7 +62,7 @@ namespace JalvaRex.Remote
                     {
                         // GetResponseAsync also throws on error status codes, so those responses
                         // lead to a retry too.
-                        await (WebRequest.Create(uri) as HttpWebRequest).GetResponseAsync().ConfigureAwait(true);
+                        (await (WebRequest.Create(uri) as HttpWebRequest).GetResponseAsync().ConfigureAwait(true)).Dispose();
                     }
                     catch
                     {

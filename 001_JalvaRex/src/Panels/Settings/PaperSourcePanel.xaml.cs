@@ -225,9 +225,9 @@ namespace JalvaRex.Panels.Settings
 
         private void SendSettingsUpdated()
         {
-            // The combo text is read after the selection has changed, so the message reports the
-            // new choice.
-            SharedState.Update.SendSettingsUpdated(UpdateType.ScanSetup, Properties.Resources.PaperSourcePanel_Label ?? "", PaperSourceComboBox.Text);
+            // The selected entry's text, since the combo text still holds the old choice while the
+            // selection changes.
+            SharedState.Update.SendSettingsUpdated(UpdateType.ScanSetup, Properties.Resources.PaperSourcePanel_Label ?? "", ((ValueTextEntry<int>)PaperSourceComboBox.SelectedItem).Text);
         }
 
         private enum SpecialEntry

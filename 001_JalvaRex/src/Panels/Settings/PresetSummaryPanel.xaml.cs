@@ -259,8 +259,8 @@ namespace JalvaRex.Panels.Settings
             var current = SharedState.Settings.Scan.Scan;
 
             // When auto width is on, "Auto" is shown and compared by the auto flag. Otherwise the
-            // numeric width is compared, so a switch from auto to a fixed size that keeps the
-            // stored width is not marked.
+            // auto flag and the numeric width are compared, so a switch from auto to a fixed size
+            // that keeps the stored width is marked too.
             if (current.AutoWidth)
             {
                 list.Add(
@@ -273,7 +273,7 @@ namespace JalvaRex.Panels.Settings
             {
                 list.Add(
                     string.Format("{0}: {1}", Strings.OriginalWidthPanel_Label, current.Width).ToInline(
-                        current.Width != preset.Width
+                        current.AutoWidth != preset.AutoWidth || current.Width != preset.Width
                     )
                 );
             }
@@ -289,7 +289,7 @@ namespace JalvaRex.Panels.Settings
             {
                 list.Add(
                     string.Format("{0}: {1}", Strings.OriginalLengthPanel_Label, current.Length).ToInline(
-                        current.Length != preset.Length
+                        current.AutoLength != preset.AutoLength || current.Length != preset.Length
                     )
                 );
             }
@@ -481,13 +481,13 @@ namespace JalvaRex.Panels.Settings
             if (!current.Enabled)
                 return;
 
-            // With the automatic scanner profile, the line shows the Auto text but is still marked
-            // by comparing the stored profile value.
+            // With the automatic scanner profile, the line shows the Auto text and is marked by the
+            // automatic flag, since the stored profile value is not used then.
             if (current.AutoScannerProfile)
             {
                 list.Add(
                 (Strings.ScannerProfilePanel_Label + ": " + Strings.List_AutoEntry)
-                .ToInline(current.ScannerProfile != preset.ScannerProfile)
+                .ToInline(current.AutoScannerProfile != preset.AutoScannerProfile)
                 );
             }
             else
@@ -498,7 +498,7 @@ namespace JalvaRex.Panels.Settings
                 string outputProfile = (string.IsNullOrEmpty(profileName)) ? current.ScannerProfile : profileName;
                 list.Add(
                     (Strings.ScannerProfilePanel_Label + ": " + outputProfile)
-                        .ToInline(current.ScannerProfile != preset.ScannerProfile)
+                        .ToInline(current.AutoScannerProfile != preset.AutoScannerProfile || current.ScannerProfile != preset.ScannerProfile)
                 );
             }
             list.Add(
@@ -551,12 +551,11 @@ namespace JalvaRex.Panels.Settings
                     break;
 
                 case ScaleType.Size:
-                    // The text shows the preview's scale width and length converted to the system
-                    // units, while the show/changed test compares the scan settings' raw width and
-                    // length.
-                    var widthInUnits = SharedState.Settings.Preview.Image.ScaleWidth.ToUnits(
+                    // The text shows the scale width and length converted to the system units,
+                    // while the show/changed test compares the raw width and length.
+                    var widthInUnits = current.ScaleWidth.ToUnits(
                         SharedState.Settings.System.Units);
-                    var lengthInUnits = SharedState.Settings.Preview.Image.ScaleLength.ToUnits(
+                    var lengthInUnits = current.ScaleLength.ToUnits(
                         SharedState.Settings.System.Units);
                     var unitText = SharedState.Settings.System.Units.Text();
                     // A default of -1 is passed here, so the line is skipped only when the current
