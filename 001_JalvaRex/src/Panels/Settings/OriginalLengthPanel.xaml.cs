@@ -72,10 +72,11 @@ namespace JalvaRex.Panels.Settings
         private void LengthTextBox_LostFocus(object sender, RoutedEventArgs e)
         {
             // Text that cannot be parsed, including an empty box, becomes 0.
-            float length = UnitsHelper.FromUnits(LengthTextBox.Text.ParseFloat().Default(0), SharedState.Settings.System.Units);
-            // A value that shows the same with two decimals is no change, so the rounding of the
-            // display is not written back.
-            if (length.ToUnits(SharedState.Settings.System.Units).ToString("F2", Culture.UICulture) != SharedState.Settings.Scan.Scan.Length.ToUnits(SharedState.Settings.System.Units).ToString("F2", Culture.UICulture))
+            float typed = LengthTextBox.Text.ParseFloat().Default(0);
+            float length = UnitsHelper.FromUnits(typed, SharedState.Settings.System.Units);
+            // A typed value that shows the same with two decimals as the stored one is no change,
+            // so the rounding of the display is not written back.
+            if (typed.ToString("F2", Culture.UICulture) != SharedState.Settings.Scan.Scan.Length.ToUnits(SharedState.Settings.System.Units).ToString("F2", Culture.UICulture))
             {
                 SharedState.Settings.Scan.Scan.Length = length;
                 SharedState.Update.SendSettingsUpdated(

@@ -64,10 +64,11 @@ namespace JalvaRex.Panels.Settings
         private void WidthTextBox_LostFocus(object sender, RoutedEventArgs e)
         {
             // Unparseable or empty text becomes a width of 0.
-            float width = UnitsHelper.FromUnits(WidthTextBox.Text.ParseFloat().Default(0), SharedState.Settings.System.Units);
-            // A value that shows the same with two decimals is no change, so the rounding of the
-            // display is not written back.
-            if (width.ToUnits(SharedState.Settings.System.Units).ToString("F2", Culture.UICulture) != SharedState.Settings.Scan.Scan.Width.ToUnits(SharedState.Settings.System.Units).ToString("F2", Culture.UICulture))
+            float typed = WidthTextBox.Text.ParseFloat().Default(0);
+            float width = UnitsHelper.FromUnits(typed, SharedState.Settings.System.Units);
+            // A typed value that shows the same with two decimals as the stored one is no change,
+            // so the rounding of the display is not written back.
+            if (typed.ToString("F2", Culture.UICulture) != SharedState.Settings.Scan.Scan.Width.ToUnits(SharedState.Settings.System.Units).ToString("F2", Culture.UICulture))
             {
                 // The width is capped at the scanner's maximum; the update then shows the clamped
                 // value, not the typed one.

@@ -64,10 +64,11 @@ namespace JalvaRex.Panels.Settings
         private void YOffsetTextBox_LostFocus(object sender, RoutedEventArgs e)
         {
             // Unparseable or empty text becomes an offset of 0.
-            float yOffset = UnitsHelper.FromUnits(YOffsetTextBox.Text.ParseFloat().Default(0), SharedState.Settings.System.Units);
-            // A value that shows the same with two decimals is no change, so the rounding of the
-            // display is not written back.
-            if (yOffset.ToUnits(SharedState.Settings.System.Units).ToString("F2", Culture.UICulture) != SharedState.Settings.Scan.Scan.YOffset.ToUnits(SharedState.Settings.System.Units).ToString("F2", Culture.UICulture))
+            float typed = YOffsetTextBox.Text.ParseFloat().Default(0);
+            float yOffset = UnitsHelper.FromUnits(typed, SharedState.Settings.System.Units);
+            // A typed value that shows the same with two decimals as the stored one is no change,
+            // so the rounding of the display is not written back.
+            if (typed.ToString("F2", Culture.UICulture) != SharedState.Settings.Scan.Scan.YOffset.ToUnits(SharedState.Settings.System.Units).ToString("F2", Culture.UICulture))
             {
                 SharedState.Settings.Scan.Scan.YOffset = yOffset;
                 SharedState.Update.SendSettingsUpdated(

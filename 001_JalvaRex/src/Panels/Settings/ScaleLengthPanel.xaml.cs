@@ -66,10 +66,11 @@ namespace JalvaRex.Panels.Settings
         {
             // Text that does not parse keeps the current length.
             float current = UnitsHelper.ToUnits(SharedState.Settings.Preview.Image.ScaleLength, SharedState.Settings.System.Units);
-            float length = UnitsHelper.FromUnits(ScaleLengthTextBox.Text.ParseFloat().Default(current), SharedState.Settings.System.Units);
-            // A value that shows the same with two decimals is no change, so the rounding of the
-            // display is not written back.
-            if (length.ToUnits(SharedState.Settings.System.Units).ToString("F2", Culture.UICulture) != current.ToString("F2", Culture.UICulture))
+            float typed = ScaleLengthTextBox.Text.ParseFloat().Default(current);
+            float length = UnitsHelper.FromUnits(typed, SharedState.Settings.System.Units);
+            // A typed value that shows the same with two decimals as the stored one is no change,
+            // so the rounding of the display is not written back.
+            if (typed.ToString("F2", Culture.UICulture) != current.ToString("F2", Culture.UICulture))
             {
                 SharedState.Settings.Preview.Image.ScaleLength = length;
                 SendSettingsUpdated();

@@ -66,10 +66,11 @@ namespace JalvaRex.Panels.Settings
         {
             // Text that does not parse keeps the current width.
             float current = UnitsHelper.ToUnits(SharedState.Settings.Preview.Image.ScaleWidth, SharedState.Settings.System.Units);
-            float width = UnitsHelper.FromUnits(ScaleWidthTextBox.Text.ParseFloat().Default(current), SharedState.Settings.System.Units);
-            // A value that shows the same with two decimals is no change, so the rounding of the
-            // display is not written back.
-            if (width.ToUnits(SharedState.Settings.System.Units).ToString("F2", Culture.UICulture) != current.ToString("F2", Culture.UICulture))
+            float typed = ScaleWidthTextBox.Text.ParseFloat().Default(current);
+            float width = UnitsHelper.FromUnits(typed, SharedState.Settings.System.Units);
+            // A typed value that shows the same with two decimals as the stored one is no change,
+            // so the rounding of the display is not written back.
+            if (typed.ToString("F2", Culture.UICulture) != current.ToString("F2", Culture.UICulture))
             {
                 SharedState.Settings.Preview.Image.ScaleWidth = width;
                 SendSettingsUpdated();
