@@ -48,10 +48,10 @@ namespace JalvaRex.Interface
         return null;
       }
 
-      var options = JsonSerializer.Deserialize<HostingConfig>(File.ReadAllText(configPath));
-      if (options.IsValidConfig)
+      var config = JsonSerializer.Deserialize<HostingConfig>(File.ReadAllText(configPath));
+      if (config.IsValidConfig)
       {
-        return options;
+        return config;
       }
 
       return null;
@@ -61,8 +61,8 @@ namespace JalvaRex.Interface
     {
       var configPath = Path.Combine(path, filename);
 
-      var options = JsonSerializer.Serialize(this);
-      File.WriteAllText(configPath, options);
+      var json = JsonSerializer.Serialize(this);
+      File.WriteAllText(configPath, json);
     }
   }
 }

@@ -23,7 +23,8 @@ namespace JalvaRex.Interface
     /// same baseName share pipes.
     /// </summary>
     public IPC(string baseName = "JalvaRex")
-    {   // Separate channels to avoid deadlock situation
+    {
+      // Separate channels to avoid deadlock situation
       // Commands like RemoteCancel could otherwise deadlock when the other channel
       // is sending a command and waiting for a response
       workChannel = new NamedPipeChannel(baseName + "_Work");
@@ -78,10 +79,10 @@ namespace JalvaRex.Interface
       // exceptions, including cancellation, are swallowed.
       return Task.Run(() =>
       {
-        var responseTasks = new[] { statusChannel.ListenForCommandsAsync(cancellationToken),
+        var listenerTasks = new[] { statusChannel.ListenForCommandsAsync(cancellationToken),
           workChannel.ListenForCommandsAsync(cancellationToken) };
-        try { responseTasks[0].Wait(); } catch { }
-        try { responseTasks[1].Wait(); } catch { }
+        try { listenerTasks[0].Wait(); } catch { }
+        try { listenerTasks[1].Wait(); } catch { }
       });
     }
 

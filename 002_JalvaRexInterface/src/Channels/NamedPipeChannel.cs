@@ -30,7 +30,7 @@ namespace JalvaRex.Interface.Channels
       using (var server = new NamedPipeServerStream(commandPipeName))
       {
         await server.WaitForConnectionAsync(cancellationToken);
-        await server.WriteStringAsync(command.ToString(), cancellationToken);
+        await server.WriteStringAsync(command, cancellationToken);
       }
 
       // The reply is read only after the command pipe is closed, matching the order in

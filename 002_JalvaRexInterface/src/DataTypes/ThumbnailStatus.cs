@@ -5,21 +5,17 @@ using System.Linq;
 namespace JalvaRex.Interface.DataTypes
 {
     /// <summary>
-    /// Cell level of thumbnail information from the Engine.
+    /// The thumbnails of the pages in the desktop's working folder.
     /// </summary>
     public class ThumbnailStatus : IEquatable<ThumbnailStatus>
     {
         /// <summary>
-        /// The unique identifier of the image session that the displayed data applies to.
+        /// The desktop's working folder that the thumbnails are read from.
         /// </summary>
-        /// <remarks>
-        /// Used to answer the question of whether the display should be reset or not for
-        /// both capture and view mode.
-        /// </remarks>
         public string Session { get; set; }
 
         /// <summary>
-        /// Object representing each cell in a well.
+        /// One entry per thumbnail file.
         /// </summary>
         public List<ThumbnailInfo> Items { get; set; }
 
