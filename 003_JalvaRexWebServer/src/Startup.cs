@@ -35,7 +35,7 @@ namespace JalvaRex.WebServer
         #region - (Constructor) -
 
         /// <summary> Responsible for setting up the web environment </summary>
-        /// <param name="configuration">Main App Configruation</param>
+        /// <param name="configuration">Main App Configuration</param>
         public Startup(IConfiguration configuration)
         {
             // The log rolls at 1 MB and keeps at most two files, so disk use stays bounded.
@@ -55,14 +55,14 @@ namespace JalvaRex.WebServer
 
         #region - (Class Properties) -
 
-        /// <summary> Main App Configruation </summary>
+        /// <summary> Main App Configuration </summary>
         public IConfiguration Configuration { get; }
 
         #endregion
 
         #region - (ConfigureServices) -
 
-        /// <summary> Load dependancies and Services </summary>
+        /// <summary> Load dependencies and Services </summary>
         /// <param name="services"></param>
         public void ConfigureServices(IServiceCollection services)
         {
@@ -97,7 +97,7 @@ namespace JalvaRex.WebServer
 
         /// <summary> Load and configure page handling </summary>
         /// <param name="app">Web session builder</param>
-        /// <param name="env">Web enviroment</param>
+        /// <param name="env">Web environment</param>
         public static void Configure(IApplicationBuilder app, IHostingEnvironment env, Microsoft.Extensions.Logging.ILoggerFactory loggerFactory)
         {
             loggerFactory.AddSerilog();

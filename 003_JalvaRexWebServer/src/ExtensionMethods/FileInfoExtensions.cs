@@ -12,18 +12,18 @@ namespace JalvaRex.WebServer.ExtensionMethods
         /// </summary>
         public static ThumbnailInfo GetThumbnailInfo(this FileInfo info)
         {
-            int index = info.Name.IndexOf(".thumb.");
+            int index = info.Name.IndexOf(ThumbnailHelper.ThumbnailMarker);
 
             bool isAvailable = !IsLocked(info) && info.Length > 0;
             // The write time ticks are appended as a query string, so the URL changes whenever the
             // file is rewritten. Unavailable files get no suffix.
-            string request = isAvailable ? $"?{info.LastWriteTimeUtc.Ticks}" : "";
+            string query = isAvailable ? $"?{info.LastWriteTimeUtc.Ticks}" : "";
 
             return new ThumbnailInfo
             {
                 FilePath = info.FullName,
                 Filename = info.Name.Substring(0, index),
-                Url = ThumbnailHelper.File2RequestPath(info.FullName) + request,
+                Url = ThumbnailHelper.File2RequestPath(info.FullName) + query,
                 Timestamp = info.CreationTimeUtc,
                 IsAvailable = isAvailable
             };
@@ -37,9 +37,9 @@ namespace JalvaRex.WebServer.ExtensionMethods
             try
             {
                 // Opening for read and write fails while another process holds the file.
-                using (var c = info.Open(FileMode.Open))
+                using (var stream = info.Open(FileMode.Open))
                 {
-                    return !c.CanRead;
+                    return !stream.CanRead;
                 }
             }
             catch

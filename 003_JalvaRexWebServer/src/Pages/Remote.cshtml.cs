@@ -121,7 +121,7 @@ namespace JalvaRex.WebServer.Pages
         /// </summary>
         private void HandleDeleteRescanMessageButtonClicked(int index)
         {
-            //Regrequest thumbnail collection to make sure it is upto date
+            //Request the thumbnail collection again to make sure it is up to date
             Status = RemoteStatusHelper.Receive(Factory);
 
             //Get the image we need
@@ -171,7 +171,7 @@ namespace JalvaRex.WebServer.Pages
         public static string SettingPresetSelectedRoute { get { return "SettingPresetSelected"; } }
         public IActionResult OnGetSettingPresetSelected(string preset = "")
         {
-            SelectDropDownItem(CommandType.RemoteSetPreset, preset );
+            SelectDropDownItem(CommandType.RemoteSetPreset, preset);
 
             return RedirectToPage("/" + Controller);
         }
@@ -362,19 +362,19 @@ namespace JalvaRex.WebServer.Pages
             // delete is always offered.
             if (Status.Control.Task == ControlStatus.TaskType.Copy)
             {
-                var row = System.IO.Path.GetFileNameWithoutExtension(Status.Thumbnails.Items[selectedIndex].Filename);
-                messageStatus.Title = string.Format(Properties.Resource.Remote_DeleteOrRescanTitle, row);
+                var page = System.IO.Path.GetFileNameWithoutExtension(Status.Thumbnails.Items[selectedIndex].Filename);
+                messageStatus.Title = string.Format(Properties.Resource.Remote_DeleteOrRescanTitle, page);
 
                 deleteAndRescan = true;
                 messageStatus.TextSections = new List<string>() {
-                    string.Format(Properties.Resource.Remote_DeletePageText, row),
-                    string.Format(Properties.Resource.Remote_RescanPageText, row)
+                    string.Format(Properties.Resource.Remote_DeletePageText, page),
+                    string.Format(Properties.Resource.Remote_RescanPageText, page)
                 };
             }
             else
             {
-                var path = Status.Thumbnails.Items[selectedIndex].Filename;
-                messageStatus.Title = string.Format(Properties.Resource.Remote_DeleteOrRescanTitle, path);
+                var filename = Status.Thumbnails.Items[selectedIndex].Filename;
+                messageStatus.Title = string.Format(Properties.Resource.Remote_DeleteOrRescanTitle, filename);
 
                 // In a scan task the item at index 0 cannot be deleted, only rescanned.
                 deleteAndRescan = selectedIndex > 0;
@@ -382,14 +382,14 @@ namespace JalvaRex.WebServer.Pages
                 if (deleteAndRescan)
                 {
                     messageStatus.TextSections = new List<string>() {
-                        string.Format(Properties.Resource.Remote_DeleteFileText, path),
-                        string.Format(Properties.Resource.Remote_RescanFileText, path)
+                        string.Format(Properties.Resource.Remote_DeleteFileText, filename),
+                        string.Format(Properties.Resource.Remote_RescanFileText, filename)
                     };
                 }
                 else
                 {
                     messageStatus.TextSections = new List<string>() {
-                        string.Format(Properties.Resource.Remote_RescanFileText, path)
+                        string.Format(Properties.Resource.Remote_RescanFileText, filename)
                     };
                 }
             }

@@ -16,7 +16,7 @@ namespace JalvaRex.WebServer.Utilities
         /// <summary>
         /// Thumbnail files carry this marker between the page number and the file extension.
         /// </summary>
-        public const string extension = ".thumb.";
+        public const string ThumbnailMarker = ".thumb.";
 
         public static string File2RequestPath(string path)
         {
@@ -30,7 +30,7 @@ namespace JalvaRex.WebServer.Utilities
             // A missing folder gives an empty list; each file name must start with an integer page
             // number, or Convert throws while the sequence is being enumerated. Newest page first.
             return Directory.Exists(path)
-                ? Directory.EnumerateFiles(path, "*" + extension + "*", option)
+                ? Directory.EnumerateFiles(path, "*" + ThumbnailMarker + "*", option)
                            .Select(x => new FileInfo(x))
                            .Select(x => x.GetThumbnailInfo())
                            .OrderByDescending(x => Convert.ToInt32(x.Filename.Split('.')[0]))
