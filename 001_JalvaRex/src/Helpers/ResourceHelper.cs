@@ -68,12 +68,11 @@ namespace JalvaRex.Helpers
         }
 
         /// <summary>
-        /// The key keeps its spelling exactly as written, because the lookup string has to match
-        /// the resource key character for character.
+        /// The lookup string has to match the resource key character for character.
         /// </summary>
-        public static Style SettingValueSeperatorComboBoxItemStyle
+        public static Style SettingValueSeparatorComboBoxItemStyle
         {
-            get { return (Style)Find("SettingValueSeperatorComboBoxItemStyle"); }
+            get { return (Style)Find("SettingValueSeparatorComboBoxItemStyle"); }
         }
 
         public static SolidColorBrush SettingKeyForegroundBrush

@@ -99,7 +99,7 @@ namespace JalvaRex.PropertyInterface
             DriverNames = null;
         }
 
-        public async Task UpdateIfNeccessary()
+        public async Task UpdateIfNecessary()
         {
             // A null Printers means the lists were cleared or never fetched, so all bidir data is
             // reloaded, not just the printer lists.

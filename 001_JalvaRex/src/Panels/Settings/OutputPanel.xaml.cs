@@ -52,7 +52,7 @@ namespace JalvaRex.Panels.Settings
             timer.Stop();
             UpdateOutputEntries();
             SelectPrinterEntry();
-            StartTimerIfNeccessary();
+            StartTimerIfNecessary();
             Helpers.FormattingHelper.Update(OutputComboBox);
         }
 
@@ -76,11 +76,11 @@ namespace JalvaRex.Panels.Settings
             }
             else
             {
-                StartTimerIfNeccessary();
+                StartTimerIfNecessary();
             }
         }
 
-        private void StartTimerIfNeccessary()
+        private void StartTimerIfNecessary()
         {
             if (SharedState.Settings.Scan.Output == OutputType.Printer && BidirSupported)
             {
@@ -94,7 +94,7 @@ namespace JalvaRex.Panels.Settings
             // below reflect it.
             Task.Run(() =>
             {
-                SharedState.PrinterInterface.UpdateIfNeccessary().Wait();
+                SharedState.PrinterInterface.UpdateIfNecessary().Wait();
                 BidirSupported = SharedState.PrinterInterface.IsBidirCommunicationUp.IsSupported().Result;
                 BidirUp = SharedState.PrinterInterface.IsBidirCommunicationUp.Get().Result;
             }).Wait();

@@ -12,7 +12,7 @@ namespace JalvaRex.ResourceDictionaries.ComboBoxItems
             // style; every other item gets the value style.
             if (item == null)
             {
-                return ResourceHelper.SettingValueSeperatorComboBoxItemStyle;
+                return ResourceHelper.SettingValueSeparatorComboBoxItemStyle;
             }
 
             return ResourceHelper.SettingValueComboBoxItemStyle;
