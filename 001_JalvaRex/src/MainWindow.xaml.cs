@@ -34,7 +34,7 @@ namespace JalvaRex
 {
     public partial class MainWindow : Window
     {
-        private enum IntializeState
+        private enum InitializeState
         {
             None,
             Running,
@@ -56,7 +56,7 @@ namespace JalvaRex
         private CtxResult initializationResult;
         private readonly DispatcherTimer checkScanButtonTimer = new DispatcherTimer();
         private readonly Thickness maximizeBorderThickness;
-        private IntializeState initialization = IntializeState.None;
+        private InitializeState initialization = InitializeState.None;
         private bool inOnScanPressed;
 
         public MainWindow(CommandLineArguments arguments)
@@ -121,7 +121,7 @@ namespace JalvaRex
                 CultureInfo.DefaultThreadCurrentUICulture = CultureInfo.CurrentUICulture = new CultureInfo(sharedState.Settings.System.Language.IsoName());
             }
 
-            // use default settings if preset is locked in or parameters for install mode (prio 1)
+            // use default settings if chosen for startup (prio 1)
             if (sharedState.Settings.System.UseDefaultSettingsOnStartup)
             {
                 // An empty preset name means the preset lookup below finds nothing.
@@ -147,7 +147,7 @@ namespace JalvaRex
         /// </summary>
         protected override void OnClosing(CancelEventArgs e)
         {
-            // check if use wants to continue without saving changes
+            // check if user wants to continue without saving changes
             var result = UnsavedChangesDialog.ShowCloseProgram(sharedState);
             if (result != MessageBoxResult.OK)
             {
@@ -205,7 +205,7 @@ namespace JalvaRex
             // driver stays loadable and the other vendor driver is loaded as well.
             var driverSetup = new DriverSetup { Demo = commandLineArguments.DemoMode ? DriverSetup.Type.Default : DriverSetup.Type.Load, Contex = DriverSetup.Type.Disabled, Colortrac = commandLineArguments.DemoMode ? DriverSetup.Type.Disabled : DriverSetup.Type.Load };
 
-            initialization = IntializeState.Running;
+            initialization = InitializeState.Running;
             task.Initialize(logPath, driverSetup, loadingImage).ContinueWith(x => InitializeFinished(x.Result), TaskScheduler.FromCurrentSynchronizationContext());
 
             // Runs while the init task is still working. Old temp files and logs from earlier runs
@@ -261,7 +261,7 @@ namespace JalvaRex
             guiContext.Post(o =>
             {
                 initializationResult = ctxResult;
-                initialization = IntializeState.Finished;
+                initialization = InitializeState.Finished;
 
                 ApplyInitialization();
             }, null);
@@ -276,11 +276,11 @@ namespace JalvaRex
             // once.
             lock (thisLock)
             {
-                if (initialization == IntializeState.Finished && isSerialValid != null)
+                if (initialization == InitializeState.Finished && isSerialValid != null)
                 {
                     // Leave Finished before anything else, so a later call cannot start the apply
                     // step again.
-                    initialization = IntializeState.Apply;
+                    initialization = InitializeState.Apply;
 
                     // close application
                     if (!isSerialValid.Value)
@@ -521,8 +521,8 @@ namespace JalvaRex
 
         private void TitlePanel_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
-            var panel = (WindowState == WindowState.Maximized) ? SystemMenuButtonType.Restore : SystemMenuButtonType.Maximize;
-            OnSystemMenuButtonPressed(this, new SystemMenuEventArgs { Button = panel });
+            var button = (WindowState == WindowState.Maximized) ? SystemMenuButtonType.Restore : SystemMenuButtonType.Maximize;
+            OnSystemMenuButtonPressed(this, new SystemMenuEventArgs { Button = button });
         }
 
         private void Update_DetectionNeeded(object sender, EventArgs e)
@@ -803,7 +803,7 @@ namespace JalvaRex
                             ctxResult.HandleError(task, guiContext);
                         }
 
-                        // throw cancel message
+                        // stop on user cancel
                         if (ctxResult.IsError && userCancel)
                         {
                             return;
@@ -825,7 +825,7 @@ namespace JalvaRex
                             ctxResult.HandleError(task, guiContext);
                         }
 
-                        // throw cancel message
+                        // stop on user cancel
                         if (ctxResult.IsError && userCancel)
                         {
                             return;
@@ -1087,7 +1087,7 @@ namespace JalvaRex
                 return;
             }
 
-            // check if use wants to continue without saving changes
+            // check if user wants to continue without saving changes
             var result = UnsavedChangesDialog.ShowOpenFile(sharedState);
             if (result != MessageBoxResult.OK)
             {
@@ -1211,7 +1211,7 @@ namespace JalvaRex
 
         private void LeftGridSplitter_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
-            // reset width after hiding trough click events
+            // reset width after hiding through click events
             SplittingGrid.ColumnDefinitions[0].Width = ResourceHelper.PanelDefaultWidth;
 
             // also reset right panel
@@ -1223,7 +1223,7 @@ namespace JalvaRex
 
         private void RightGridSplitter_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
-            // reset width after hiding trough click events
+            // reset width after hiding through click events
             SplittingGrid.ColumnDefinitions[SplittingGrid.ColumnDefinitions.Count - 1].Width = ResourceHelper.PanelDefaultWidth;
 
             // also reset left panel

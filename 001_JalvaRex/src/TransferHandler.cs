@@ -26,10 +26,10 @@ namespace JalvaRex
         #region Private Members
 
         /// <summary>
-        /// This instance keeps its values across scans. The detected offset and width are only
-        /// refreshed when auto width is on and the scanner is not a demo scanner.
+        /// Holds the scanner values of the current scan. The detected offset and width are only
+        /// set when auto width is on and the scanner is not a demo scanner.
         /// </summary>
-        private readonly ScannerInfo ScannerInfo = new ScannerInfo();
+        private readonly ScannerInfo scannerInfo = new ScannerInfo();
 
         #endregion
 
@@ -64,10 +64,10 @@ namespace JalvaRex
             state.Update.Reset();
 
             //Save scanner values
-            ScannerInfo.MaxWidth = state.ScannerInterface.MaxWidth;
-            ScannerInfo.DemoScanner = state.ScannerInterface.IsDemoScanner;
+            scannerInfo.MaxWidth = state.ScannerInterface.MaxWidth;
+            scannerInfo.DemoScanner = state.ScannerInterface.IsDemoScanner;
 
-            if (state.Settings.Scan.Scan.AutoWidth && !ScannerInfo.DemoScanner)
+            if (state.Settings.Scan.Scan.AutoWidth && !scannerInfo.DemoScanner)
             {
                 CtxResult res = await DetectAutoWidth(state.Task, state.ScannerInterface);
                 if (res.IsError)
@@ -330,7 +330,7 @@ namespace JalvaRex
 
         #endregion
 
-        #region Private Methods 3
+        #region Private Methods
 
         private async Task<CtxResult> DetectAutoWidth(ManagedTask task, ScannerInterface scanner)
         {
@@ -355,13 +355,13 @@ namespace JalvaRex
             // to offset 0 and width 6000.
             if (xoffset1200 < 0 || width1200 < 0 || xoffset1200 + width1200 > scanner.MaxWidth)
             {
-                ScannerInfo.DetectedXOffset = 0;
-                ScannerInfo.DetectedWidth = scanner.MaxWidth;
+                scannerInfo.DetectedXOffset = 0;
+                scannerInfo.DetectedWidth = scanner.MaxWidth;
             }
             else
             {
-                ScannerInfo.DetectedXOffset = xoffset1200;
-                ScannerInfo.DetectedWidth = width1200;
+                scannerInfo.DetectedXOffset = xoffset1200;
+                scannerInfo.DetectedWidth = width1200;
             }
 
             return CtxResult.OK;
@@ -374,7 +374,7 @@ namespace JalvaRex
             options.transferType = TransferType.Memory;
 
             options.sourceOptions.source = TransferSourceType.Scanner;
-            state.Settings.Scan.Scan.FillSourceOptions(ref options.sourceOptions.scannerOptions, ScannerInfo, state.ScannerInterface);
+            state.Settings.Scan.Scan.FillSourceOptions(ref options.sourceOptions.scannerOptions, scannerInfo, state.ScannerInterface);
             state.Settings.Scan.Image.FillSourceOptions(ref options.sourceOptions.scannerOptions);
             state.Settings.Scan.Image.FillFilterOptions(state.Settings.Temporary, ref options.filterOptions);
             state.Settings.Scan.ColorManagement.FillFilterOptions(state.ScannerInterface.Model, ref options.filterOptions, target);

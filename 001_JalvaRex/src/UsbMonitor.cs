@@ -77,9 +77,9 @@ namespace JalvaRex {
         }
 
         private void UpdateUsbScannerCount(object sender) {
-            int c = GetUsbScannerCount();
-            if (c != currentUsbScannerCount) {
-                currentUsbScannerCount = c;
+            int count = GetUsbScannerCount();
+            if (count != currentUsbScannerCount) {
+                currentUsbScannerCount = count;
 
                 // This runs on a thread-pool thread, because no SynchronizingObject is set, and
                 // the sender is the timer. It is raised only when the count differs from the last

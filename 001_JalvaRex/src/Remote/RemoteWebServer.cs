@@ -49,8 +49,8 @@ namespace JalvaRex.Remote
         }
 
         /// <summary>
-        /// Returns at once; the background task retries once per second until the server gives any
-        /// response, so the first real request does not wait for startup.
+        /// Returns at once; the background task retries once per second until the server gives a
+        /// successful response, so the first real request does not wait for startup.
         /// </summary>
         public static void Warmup(Uri uri)
         {

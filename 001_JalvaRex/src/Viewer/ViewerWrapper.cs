@@ -191,8 +191,8 @@ namespace JalvaRex.Viewer
         private async Task ShowPreview()
         {
             var state = options.SharedState;
-            var transfer = await new TransferHandler().GetPreviewOptions(state, MainViewer.ToolMode != ToolModeType.CropManipulation).ConfigureAwait(true);
-            var shown = transfer.Serialize();
+            var previewOptions = await new TransferHandler().GetPreviewOptions(state, MainViewer.ToolMode != ToolModeType.CropManipulation).ConfigureAwait(true);
+            var shown = previewOptions.Serialize();
             if (!imageChanged && shown == shownOptions)
                 return;
 
@@ -200,7 +200,7 @@ namespace JalvaRex.Viewer
             imageChanged = false;
             shownOptions = shown;
             var render = ++renders;
-            var image = await Task.Run(() => state.Task?.GetMemoryImage(transfer)).ConfigureAwait(true);
+            var image = await Task.Run(() => state.Task?.GetMemoryImage(previewOptions)).ConfigureAwait(true);
             if (render == renders)
             {
                 ShowImage(image, fit || MainViewer.Source == null || image == null || image.Width != MainViewer.Source.Width || image.Height != MainViewer.Source.Height);

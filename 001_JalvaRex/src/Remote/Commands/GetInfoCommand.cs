@@ -43,7 +43,7 @@ namespace JalvaRex.Remote.Commands
 
         private static ControlStatus GetControlStatus(SharedState state)
         {
-            // The task is Scan for file output and ScanAndPrint otherwise. Preview mode needs
+            // The task is Scan for file output and Copy otherwise. Preview mode needs
             // printer output with preview on and multipage off.
             var status = new ControlStatus
             {
@@ -78,7 +78,7 @@ namespace JalvaRex.Remote.Commands
                     if ((state.Settings.Scan.Output != OutputType.Printer) || (state.Settings.Scan.Scan.Preview || state.Settings.Scan.Scan.Multipage))
                         status.State = ControlStatus.StateType.Importing;
                     else
-                        goto case ActionState.Printing; // Remote can't tell the difference any way
+                        goto case ActionState.Printing; // Remote can't tell the difference anyway
                     break;
 
                 case ActionState.Printing:
@@ -339,12 +339,10 @@ namespace JalvaRex.Remote.Commands
 
         private static ThumbnailStatus GetThumbnailStatus(SharedState state)
         {
-            var status = new ThumbnailStatus
+            return new ThumbnailStatus
             {
                 Session = state.DocumentHandler.WorkingDirectory,
             };
-
-            return status;
         }
 
         private struct KeyValue
@@ -360,15 +358,13 @@ namespace JalvaRex.Remote.Commands
             var args = new MessageStatusEventArgs();
             state.Events.SendGetMessageStatus(null, args);
 
-            var message = new MessageStatus
+            return new MessageStatus
             {
                 HasMessage = args.Buttons.Count > 0,
                 Title = args.Title ?? "",
                 TextSections = args.TextSections,
                 Buttons = args.Buttons
             };
-
-            return message;
         }
 
         /// <summary>
