@@ -23,7 +23,7 @@ namespace JalvaRex.ExtensionMethods
 
         /*
          * These two methods "Generate Example/Path" we need for inserting a file example
-         * into the textboxes (Example/FileDestination) and also for the final file
+         * into the example text and the save-as dialog and also for the final file
          * generation.
          */
 
@@ -82,24 +82,24 @@ namespace JalvaRex.ExtensionMethods
                 settings.FileType.Extension()
             );
 
-            string extension = stringBuilder.ToString();
+            string fileName = stringBuilder.ToString();
 
 
-            string path = settings.Folder;
+            string folder = settings.Folder;
             {
                 // Throws if Folder is empty, because Last() needs at least one character.
                 if (settings.Folder.Last() != '/' &&
                     settings.Folder.Last() != '\\')
                 {
-                    path += "\\";
+                    folder += "\\";
                 }
             }
 
-            return path + extension;
+            return folder + fileName;
         }
 
         /// <summary>
-        /// Used for "Auto Email After" method. 
+        /// Used for the example shown for email output. 
         /// </summary>
         public static string GenerateEmailExample(this FileSettings settings)
         {
@@ -144,7 +144,7 @@ namespace JalvaRex.ExtensionMethods
                 case AutoNaming.NumericalSuffix:
 
                     stringBuilder.Append(
-                        CountTag //Inserted value must be handeled by DetermineNumericalSuffix();
+                        CountTag //Inserted value must be handled by DetermineNumericalSuffix();
                     );
 
                     break;
@@ -222,8 +222,8 @@ namespace JalvaRex.ExtensionMethods
         {
             // The suffix length sets the zero padding: "007" gives D3, so tries run 007, 008, and
             // past 999 the number just grows to 1000.
-            int max = numericalSuffix.Length;
-            string format = $"D{max}";
+            int digits = numericalSuffix.Length;
+            string format = $"D{digits}";
 
             // An unparsable suffix starts counting at 1.
             int count = (StringExtensions.ParseInt(numericalSuffix)).Default(1);

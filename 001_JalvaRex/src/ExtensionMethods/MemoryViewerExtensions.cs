@@ -16,7 +16,7 @@ namespace JalvaRex.ExtensionMethods
         /// </summary>
         /// <param name="viewer"> The MemoryViewer that will be zoomed </param>
         /// <param name="rect"> The window coordinates of the rectangle </param>
-        /// <param name="margin"> The width and height of the inflation (or defalation if negative) </param>
+        /// <param name="margin"> The width and height of the inflation (or deflation if negative) </param>
         /// <remarks> The zoom will be applied without animation </remarks>
         public static void ZoomToRectangleWithBorder(this MemoryViewer viewer, System.Drawing.RectangleF rect, float margin = 10f)
         {

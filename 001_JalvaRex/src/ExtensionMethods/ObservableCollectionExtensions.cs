@@ -21,7 +21,7 @@ namespace JalvaRex.ExtensionMethods
             }
 
             // Special optimization: Only replace collection if contents really differ
-            // This speeds up changes to settings profiles that use the same languages for OCR
+            // This speeds up changes to settings profiles whose lists stay the same
             if(collection.EqualsRange(items))
             {
                 return;
@@ -88,11 +88,11 @@ namespace JalvaRex.ExtensionMethods
 			        return false;
 		        }
 
-		        // An entry with a null Text throws here unless the other entry is null too.
-		        var c = collection[i].Text;
-                var d = items[i].Text;
+		        // An entry of the collection with a null Text throws here.
+		        var text = collection[i].Text;
+                var otherText = items[i].Text;
 
-		        if(!c.Equals(d, StringComparison.Ordinal))
+		        if(!text.Equals(otherText, StringComparison.Ordinal))
 		        {
 			        return false;
 		        }
@@ -102,7 +102,7 @@ namespace JalvaRex.ExtensionMethods
         }
 
 		/* This can be used to set a collection that is not empty
-         * we use this on the list of Pages loaded into one StitchingDocument
+         * we use this on the list of Pages loaded into one document
          */
         public static void SetRange (this ObservableCollection <JalvaRex.Document.Page> collection, List <JalvaRex.Document.Page> items)
         {

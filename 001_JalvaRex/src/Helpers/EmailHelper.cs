@@ -110,13 +110,11 @@ namespace JalvaRex.Helpers
 
         private static MailMessage CreateMessage(MailAddress from, MailAddress to, string subject, string body)
         {
-            var message = new MailMessage(from, to)
+            return new MailMessage(from, to)
             {
                 Subject = subject ?? "",
                 Body = body ?? ""
             };
-
-            return message;
         }
 
         /// <summary>

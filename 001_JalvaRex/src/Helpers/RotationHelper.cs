@@ -31,7 +31,7 @@ namespace JalvaRex.Helpers
         /// </summary>
         /// <param name="rotatedPoint">The location on the rotated image</param>
         /// <param name="angleDegrees">The rotation that is applied to the image</param>
-        /// <param name="mirror">Whether or not the image if mirrored</param>
+        /// <param name="mirror">Whether or not the image is mirrored</param>
         /// <param name="imageSize">The size of the absolute image</param>
         /// <returns>The point located on the original image</returns>
         public static PointF FromRotatedCoordinates(PointF rotatedPoint, double angleDegrees, bool mirror, Size imageSize)
@@ -55,14 +55,14 @@ namespace JalvaRex.Helpers
         /// </summary>
         /// <param name="point">The point to transform</param>
         /// <param name="angleDegrees">The rotation that needs to be applied to the image.</param>
-        /// <param name="mirrror">Whether or not the image is mirrored.</param>
+        /// <param name="mirror">Whether or not the image is mirrored.</param>
         /// <param name="imageSize">The size of the absolute image without any transformations</param>
         /// <returns>The input point transformed into the destination rotated image.</returns>
-        public static PointF ToRotatedCoordinates(PointF point, double angleDegrees, bool mirrror, Size imageSize)
+        public static PointF ToRotatedCoordinates(PointF point, double angleDegrees, bool mirror, Size imageSize)
         {
             angleDegrees = NormalizeDegrees(angleDegrees);
             double angleRadians = Degree2Radian(angleDegrees);
-            if (mirrror)
+            if (mirror)
             {
                 // The mirror is applied before the rotation, so a point is flipped across the
                 // original image width. For example, with width 100, X=30 becomes 70.
@@ -74,7 +74,7 @@ namespace JalvaRex.Helpers
         }
 
         /// <summary>
-        /// Converts the inputrectangle to the rotated, absolute coordinates
+        /// Converts the input rectangle to the rotated, absolute coordinates
         /// </summary>
         /// <param name="rect">The rectangle in original absolute image coordinates</param>
         /// <param name="rotationDegrees">The rotation that is applied to the image</param>
@@ -223,7 +223,7 @@ namespace JalvaRex.Helpers
         /// Whether or not the rotation is about 90 degrees.
         /// </summary>
         /// <param name="rotationDegrees">The rotation in degrees</param>
-        /// <returns>Whether or not to rotate the image</returns>
+        /// <returns>Whether the rotation is about 90 or -90 degrees</returns>
         private static bool Has90DegreeRotation(double rotationDegrees)
         {
             rotationDegrees = NormalizeDegrees(rotationDegrees);

@@ -48,9 +48,9 @@ namespace JalvaRex.Helpers
             try
             {
                 var serializer = new XmlSerializer(typeof(T));
-                using (TextWriter stringWriter = new StreamWriter(path))
+                using (TextWriter fileWriter = new StreamWriter(path))
                 {
-                    serializer.Serialize(stringWriter, val);
+                    serializer.Serialize(fileWriter, val);
                 }
             }
             catch (Exception exc)

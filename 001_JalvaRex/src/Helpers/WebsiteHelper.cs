@@ -23,11 +23,11 @@ namespace JalvaRex.Helpers
 		/// </summary>
 		public static async Task OpenHelp(Window owner)
 		{
-			string urlHerdBook = "https://www.imaging-vendor.example/";
+			string urlVendorSite = "https://www.imaging-vendor.example/";
 			string urlCustomerSupport = Resources.OnlineHelpHelper_Link;
 
 			// Internet connection available
-			if (await HasConnection(urlHerdBook).ConfigureAwait(true))
+			if (await HasConnection(urlVendorSite).ConfigureAwait(true))
 			{
 				ProcessHelper.OpenWebsite(urlCustomerSupport);
 				return;
