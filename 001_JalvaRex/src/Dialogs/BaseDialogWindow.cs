@@ -52,8 +52,8 @@ namespace JalvaRex.Dialogs
 
             // Invoking through the automation peer raises Click as a user press would, so the
             // dialog's own handlers run.
-            var button = new System.Windows.Automation.Peers.ButtonAutomationPeer(buttons[index]);
-            var invokeProv = button.GetPattern(System.Windows.Automation.Peers.PatternInterface.Invoke) as System.Windows.Automation.Provider.IInvokeProvider;
+            var peer = new System.Windows.Automation.Peers.ButtonAutomationPeer(buttons[index]);
+            var invokeProv = peer.GetPattern(System.Windows.Automation.Peers.PatternInterface.Invoke) as System.Windows.Automation.Provider.IInvokeProvider;
             invokeProv.Invoke();
         }
     }

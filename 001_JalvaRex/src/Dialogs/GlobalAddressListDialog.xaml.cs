@@ -93,10 +93,10 @@ namespace JalvaRex.Dialogs
 
         if (entry is ValueTextEntry<EmailEntry> sel)
         {
-          var address = sel.Text;
+          var selectedText = sel.Text;
           var indices = EmailEntries
           .Select((x, index) => new { Text = x.Text, Index = index })
-          .Where(x => x.Text == address)
+          .Where(x => x.Text == selectedText)
           .Select(x => x.Index)
           .ToList();
 

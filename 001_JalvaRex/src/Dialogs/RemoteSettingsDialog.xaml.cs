@@ -130,8 +130,8 @@ namespace JalvaRex.Dialogs
 
         private void EnableCheckBox_CheckedChanged(object sender, RoutedEventArgs e)
         {
-            // Flags are only ever set here; toggling back to the saved value does not clear them.
-            // Only applying resets them.
+            // The change handlers only ever set the flag; toggling back to the saved value does not
+            // clear it. Only applying resets it.
             changed |= EnableCheckBox.IsChecked.Value != sharedState.Settings.System.RemoteEnabled;
             Update();
         }

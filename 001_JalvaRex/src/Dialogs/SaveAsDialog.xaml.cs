@@ -440,10 +440,10 @@ namespace JalvaRex.Dialogs
                 dialog.DefaultFileName =
                     Path.GetFileNameWithoutExtension(this.currentPath);
 
-                foreach (ValueTextEntry<FileType> e2 in EntryCollectionHelper.GetFileTypeCollection())
+                foreach (ValueTextEntry<FileType> fileTypeEntry in EntryCollectionHelper.GetFileTypeCollection())
                 {
                     dialog.Filters.Add(
-                        new CommonFileDialogFilter(e2.Text, e2.Value.Extension()));
+                        new CommonFileDialogFilter(fileTypeEntry.Text, fileTypeEntry.Value.Extension()));
                 }
                 // Substring(1) drops the dot; a path with no extension gives an empty string, and
                 // Substring(1) throws on it.

@@ -124,7 +124,7 @@ namespace JalvaRex.Dialogs
                 Log.WriteLine(
                     Log.Level.Error,
                     "state == null");
-                // Ok to show by default
+                // Go ahead by default
                 return MessageBoxResult.OK;
             }
 
