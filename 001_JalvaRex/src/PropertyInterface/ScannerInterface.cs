@@ -73,7 +73,7 @@ namespace JalvaRex.PropertyInterface
         public string FirmwareVersion { get; private set; }
 
         /// <summary>
-        /// The maximum supported scan width in mm
+        /// The maximum supported scan width in 1/1200 inch
         /// </summary>
         public int MaxWidth { get; private set; }
 
@@ -85,7 +85,7 @@ namespace JalvaRex.PropertyInterface
         public ScannerModel Model { get; private set; }
 
         /// <summary>
-        /// Gets the environment variable set for the scanner, or "" if no scannerName is set.
+        /// Gets the name of the selected scanner, or "" when no scanner is listed.
         /// </summary>
         public string ScannerName { get; private set; }
 
@@ -143,11 +143,11 @@ namespace JalvaRex.PropertyInterface
 
             // Update still runs after a failed set, so the properties reflect whichever scanner
             // the task reports as selected.
-            var e = await task.SetPropertyValue(Scanner.Tag, name).ConfigureAwait(true);
-            if (e.IsError)
+            var result = await task.SetPropertyValue(Scanner.Tag, name).ConfigureAwait(true);
+            if (result.IsError)
             {
-                Log.WriteLine(Log.Level.Error, $"Error setting: {Scanner.Tag} = {e}");
-                e.HandleError(task, guiContext);
+                Log.WriteLine(Log.Level.Error, $"Error setting: {Scanner.Tag} = {result}");
+                result.HandleError(task, guiContext);
             }
 
             await Update().ConfigureAwait(true);
@@ -164,8 +164,7 @@ namespace JalvaRex.PropertyInterface
             // The enumeration is refreshed before it is read; the selected scanner's properties
             // below are read only when the list is not empty.
             await Scanner.UpdateEnumeration().ConfigureAwait(true);
-            EnumerationResult<string> i = await Scanner.GetEnumeration().ConfigureAwait(true);
-            ScannerList = i;
+            ScannerList = await Scanner.GetEnumeration().ConfigureAwait(true);
 
             Log.WriteLine(Log.Level.Informational, $"{ScannerList.Hardcoded.Count} Scanner(s): {string.Join(";", ScannerList.Hardcoded)}");
 
@@ -184,8 +183,8 @@ namespace JalvaRex.PropertyInterface
             }
             else
             {
-                var s = await Scanner.Get().ConfigureAwait(true);
-                ScannerName = s.Hardcoded;
+                var selected = await Scanner.Get().ConfigureAwait(true);
+                ScannerName = selected.Hardcoded;
                 Model = ScannerName.ParseScannerModel();
                 var isDemoScanner = !await task.IsPropertySupported("ctxScannerProp_naIsRealScanner").ConfigureAwait(true);
                 if (!isDemoScanner)
@@ -227,8 +226,7 @@ namespace JalvaRex.PropertyInterface
 
             // Profiles are loaded on both branches, so with no scanner they are looked up for
             // ScannerModel.Unsupported.
-            var icm = await IcmHelper.GetScannerEntries(task, Model).ConfigureAwait(true);
-            IccProfiles = icm;
+            IccProfiles = await IcmHelper.GetScannerEntries(task, Model).ConfigureAwait(true);
 
             Log.WriteLine(Log.Level.Informational, $"ScannerName: {ScannerName}, Model: {Model}, FirmwareVersion: {FirmwareVersion}");
         }

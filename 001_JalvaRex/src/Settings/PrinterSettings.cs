@@ -45,7 +45,7 @@ namespace JalvaRex.Settings
 		};
 
 		/// <summary>
-		/// Equality ignores CompensateForMargins.
+		/// Copies every field; EqualsPresetParameters ignores CompensateForMargins.
 		/// </summary>
 		public object Clone()
 		{

@@ -59,7 +59,7 @@ namespace JalvaRex.Settings
 		};
 
 		/// <summary>
-		/// Copies every property, Name included, so the clone carries over the preset identity.
+		/// Copies every property, the scanner Name included.
 		/// </summary>
 		public object Clone() => new ScanSettings
 		{

@@ -53,7 +53,7 @@ namespace JalvaRex.Settings
 			ShowStartupHelp = true,
 			AllowPip = null,
 			Smtp = SmtpSettings.Default,
-			PresetsVersion = 2
+			PresetsVersion = SettingsHelper.PresetVersionDefault
 		};
 
 		/// <summary>
