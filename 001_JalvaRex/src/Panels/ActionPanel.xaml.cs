@@ -27,8 +27,8 @@ namespace JalvaRex.Panels
         public void UpdateState() { UpdateButtons(); }
         protected override void OnSettingsUpdated(object sender, EventArgs e) { UpdateButtons(); }
         /// <summary>
-        /// Sets the panel-wide enabled flag first, because each button's IsEnabled below is read
-        /// from IsVisible, and IsVisible is false while the panel itself is disabled or hidden.
+        /// Sets the panel-wide enabled flag first, then each button; a button's IsEnabled below is
+        /// read from IsVisible, and IsVisible is false while the panel itself is hidden.
         /// </summary>
         private void UpdateButtons()
         {
@@ -108,8 +108,8 @@ namespace JalvaRex.Panels
 
                 case ActionPanelState.File:
                 default:
-                    // The scan cancel button shows only while a scan runs in file mode; in direct
-                    // modes the copy and email cancel buttons take its place.
+                    // The scan cancel button shows only while a scan runs in file or preview mode; in
+                    // direct modes the copy and email cancel buttons take its place.
                     CancelScanButton.Visibility = SharedState.ActionState == ActionState.Scanning ? Visibility.Visible : Visibility.Collapsed;
                     break;
             }

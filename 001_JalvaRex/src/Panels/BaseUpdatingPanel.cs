@@ -22,7 +22,7 @@ namespace JalvaRex.Panels
         protected abstract List<BaseUpdatingPanel> UpdatingChildren { get; }
 
         /**********************************************************************
-        \brief  This is called by the MainWindow whenever settings are uploaded.
+        \brief  This is called whenever settings are updated.
 
         \param  sender  The sender.
         \param  e       Args
@@ -30,7 +30,7 @@ namespace JalvaRex.Panels
         protected abstract void OnSettingsUpdated(object sender, EventArgs e);
 
         /**********************************************************************
-        \brief  This is the function called by MainWindow to inform the panel that a settings update may have been done.
+        \brief  This is the function called by a parent panel to inform the panel that a settings update may have been done.
         This is what gets called when a settings update is done.
         **********************************************************************/
         public void UpdateSettings() => OnSettingsUpdated(this, null);
@@ -73,7 +73,7 @@ namespace JalvaRex.Panels
             IsSharedStateInitialized = true;
         }
         /// <remarks>
-        /// Use OnSettingsUpdate instead of appropriate shared state event to cause some update
+        /// Use OnSettingsUpdated instead of appropriate shared state event to cause some update
         /// </remarks>
         private void BaseUpdatingPanel_IsEnabledChanged(object sender, System.Windows.DependencyPropertyChangedEventArgs e)
         {

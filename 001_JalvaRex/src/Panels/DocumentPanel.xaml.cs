@@ -53,8 +53,8 @@ namespace JalvaRex.Panels
         /// </summary>
         public double ItemWidth
         {
-            // Needs the ListView template applied; before that the child lookup returns nothing
-            // and the casts yield null. Example: a 300 wide viewport with the 2 px border gives
+            // Needs the ListView template applied; before that the child lookup throws
+            // ArgumentOutOfRangeException. Example: a 300 wide viewport with the 2 px border gives
             // 300 - 2 - 2 = 296.
             get
             {
@@ -135,7 +135,7 @@ namespace JalvaRex.Panels
                     break;
             }
 
-            // Change DocumentHandler to Manual and Send Scan Update Flag
+            // Change DocumentHandler to Off and Send Scan Update Flag
             SharedState.DocumentHandler.Mode = DocumentMode.Off;
             // Mode is set to Off first so the refresh sent here already sees the document ended.
             SharedState.Update.SendSettingsUpdated(UpdateType.Refresh, "", "");

@@ -205,10 +205,10 @@ namespace JalvaRex.Panels
             if (!IsSharedStateInitialized)
                 return;
 
-            var totalPanelHeight = FillRemainingLabel.ActualHeight;
+            var remainingHeight = FillRemainingLabel.ActualHeight;
             // The filler label gets height 0 only when the groups use all the space, so every
             // listed group is collapsed.
-            if (totalPanelHeight == 0)
+            if (remainingHeight == 0)
             {
                 foreach (var checkBox in CollapsibleCheckboxes)
                     checkBox.IsChecked = false;

@@ -50,7 +50,7 @@ namespace JalvaRex.Panels
                 default:
                     Log.WriteLine(Log.Level.Error, $"Unsupported state: {SharedState.ActionState}");
                     // Unknown states fall back to empty text instead of showing a stale message.
-                    MessageTextBlock.Text = ""; // Show default message
+                    MessageTextBlock.Text = "";
                     break;
             }
         }

@@ -128,10 +128,10 @@ namespace JalvaRex.Panels
             if (!IsSharedStateInitialized)
                 return;
 
-            var totalPanelHeight = FillRemainingLabel.ActualHeight;
+            var remainingHeight = FillRemainingLabel.ActualHeight;
             // Zero filler height means the groups fill the panel, so all three image groups are
             // collapsed.
-            if (totalPanelHeight == 0)
+            if (remainingHeight == 0)
             {
                 foreach (var checkBox in CollapsibleCheckboxes)
                     checkBox.IsChecked = false;

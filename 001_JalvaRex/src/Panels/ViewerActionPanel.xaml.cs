@@ -79,13 +79,13 @@ namespace JalvaRex.Panels
 			// Update SizeTextBlock
 			var resolution = SharedState.Settings.Reset.Scan.Resolution;
 			var units = SharedState.Settings.System.Units;
-			// Width in inches is pixels times 1200 over the Reset resolution; for example 2400 px
-			// at a Reset resolution of 1200 gives 2400 inches, while the same 2400 px at 300 gives
-			// 9600.
-			var widthIN = (1200f * dataSize.Width) / resolution;
-			var heightIN = (1200f * dataSize.Height) / resolution;
-			var width = UnitsHelper.ToUnits(widthIN, units);
-			var height = UnitsHelper.ToUnits(heightIN, units);
+			// Width in 1/1200 inch is pixels times 1200 over the Reset resolution; for example 2400 px
+			// at a Reset resolution of 1200 gives 2400 (2 inches), while the same 2400 px at 300 gives
+			// 9600 (8 inches).
+			var width1200 = (1200f * dataSize.Width) / resolution;
+			var height1200 = (1200f * dataSize.Height) / resolution;
+			var width = UnitsHelper.ToUnits(width1200, units);
+			var height = UnitsHelper.ToUnits(height1200, units);
 			switch (units)
 			{
 				case Units.mm:
@@ -273,7 +273,7 @@ namespace JalvaRex.Panels
 			SharedState.Update.SendSettingsUpdated(UpdateType.Refresh, "", "");
 		}
 
-		private void AlignButton_CheckedChanged(object sender, RoutedEventArgs e)
+		private void AlignCheckBox_CheckedChanged(object sender, RoutedEventArgs e)
 		{
 			SharedState.Update.SendSettingsUpdated(UpdateType.Refresh, "", "");
 		}

@@ -31,8 +31,8 @@ namespace JalvaRex.Panels.Settings
 
             // Controls
             BlackPointSlider.Minimum = SettingsHelper.BlackPointMin;
-            // With step 1 the slider only lands on whole numbers, so the int casts below lose
-            // nothing when it is dragged.
+            // The slider does not snap to ticks, so a drag can give fractional values; the int
+            // casts below truncate them.
             BlackPointSlider.Maximum = SettingsHelper.BlackPointMax;
             BlackPointSlider.TickFrequency = 1;
             BlackPointSlider.SmallChange = 1;

@@ -40,12 +40,12 @@ namespace JalvaRex.Panels.Settings
 		protected override void OnSettingsUpdated(object sender, EventArgs e)
 		{
 			// Only change if new values
-			string sHor = SharedState.Settings.Preview.Image.Blue.ToString(Culture.UICulture);
+			string text = SharedState.Settings.Preview.Image.Blue.ToString(Culture.UICulture);
 
 			// Each control is written only when it differs, so updating one does not re-trigger
 			// its own change handler.
-			if (BlueBalanceTextBox.Text != sHor)
-				BlueBalanceTextBox.Text = sHor;
+			if (BlueBalanceTextBox.Text != text)
+				BlueBalanceTextBox.Text = text;
 
 			if ((int)BlueBalanceSlider.Value != SharedState.Settings.Preview.Image.Blue)
 				BlueBalanceSlider.Value = SharedState.Settings.Preview.Image.Blue;

@@ -46,12 +46,12 @@ namespace JalvaRex.Panels.Settings
         {
             // Update values
 
-            var red = SharedState.Settings.Preview.Image.Brightness.ToString(GS.Logic.OS.Culture.UICulture);
+            var brightness = SharedState.Settings.Preview.Image.Brightness.ToString(GS.Logic.OS.Culture.UICulture);
             // Text is rewritten only when it differs, so the box is left alone while its text
             // already matches.
-            if (BrightnessTextBox.Text != red)
+            if (BrightnessTextBox.Text != brightness)
             {
-                BrightnessTextBox.Text = red;
+                BrightnessTextBox.Text = brightness;
             }
 
             // The comparison uses the truncated slider value. For example 12.7 counts as 12.
@@ -65,12 +65,12 @@ namespace JalvaRex.Panels.Settings
             // Brightness is offered only when ColorMode is in the colour group.
             Visibility = SharedState.Settings.Preview.Image.ColorMode.IsColorGroup() ? Visibility.Visible : Visibility.Collapsed;
 
-            var isReset = SharedState.Settings.Preview.Image.Brightness != SharedState.Settings.Reset.Image.Brightness;
+            var changed = SharedState.Settings.Preview.Image.Brightness != SharedState.Settings.Reset.Image.Brightness;
 
-            ResetButton.Visibility = isReset ? Visibility.Visible : Visibility.Collapsed;
+            ResetButton.Visibility = changed ? Visibility.Visible : Visibility.Collapsed;
 
-            Helpers.FormattingHelper.Update(BrightnessLabel, isReset);
-            Helpers.FormattingHelper.Update(BrightnessTextBox, isReset);
+            Helpers.FormattingHelper.Update(BrightnessLabel, changed);
+            Helpers.FormattingHelper.Update(BrightnessTextBox, changed);
         }
 
         private void BrightnessTextBox_PreviewTextInput(object sender, TextCompositionEventArgs e)

@@ -13,7 +13,7 @@ namespace JalvaRex.Panels.Settings
 {
     public partial class BwAdaptive2006Panel : BaseUpdatingPanel
     {
-        #region Fields (2) 
+        #region Fields (1) 
 
         private readonly TypingAssistant typingAssistant;
 
@@ -99,15 +99,15 @@ namespace JalvaRex.Panels.Settings
 
         private void BwAdaptive2006TextBox_LostFocus(object sender, RoutedEventArgs e)
         {
-            UpdateSharedBlackPoint(SettingsHelper.ParseBwAdaptiveLevel2006(BwAdaptive2006TextBox.Text));
+            UpdateSharedBwAdaptiveLevel2006(SettingsHelper.ParseBwAdaptiveLevel2006(BwAdaptive2006TextBox.Text));
         }
 
         private void BwAdaptive2006Slider_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
         {
-            UpdateSharedBlackPoint((int)BwAdaptive2006Slider.Value);
+            UpdateSharedBwAdaptiveLevel2006((int)BwAdaptive2006Slider.Value);
         }
 
-        private void UpdateSharedBlackPoint(int threshold)
+        private void UpdateSharedBwAdaptiveLevel2006(int threshold)
         {
             // Repeated or echoed levels are ignored, so each real change sends exactly one preview
             // update.

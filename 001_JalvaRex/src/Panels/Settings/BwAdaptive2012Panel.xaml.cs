@@ -13,7 +13,7 @@ namespace JalvaRex.Panels.Settings
 {
     public partial class BwAdaptive2012Panel : BaseUpdatingPanel
     {
-        #region Fields (2) 
+        #region Fields (1) 
 
         private readonly TypingAssistant typingAssistant;
 
@@ -62,7 +62,7 @@ namespace JalvaRex.Panels.Settings
             }
 
             // The slider double is truncated for comparison. The echo through ValueChanged is
-            // ignored by UpdateSharedBlackPoint because the value is already equal.
+            // ignored by UpdateSharedBwAdaptiveLevel2012 because the value is already equal.
             if ((int)BwAdaptive2012Slider.Value != SharedState.Settings.Preview.Image.BwAdaptiveLevel2012)
             {
                 BwAdaptive2012Slider.Value = SharedState.Settings.Preview.Image.BwAdaptiveLevel2012;
@@ -98,15 +98,15 @@ namespace JalvaRex.Panels.Settings
 
         private void BwAdaptive2012TextBox_LostFocus(object sender, RoutedEventArgs e)
         {
-            UpdateSharedBlackPoint(SettingsHelper.ParseBwAdaptiveLevel2012(BwAdaptive2012TextBox.Text));
+            UpdateSharedBwAdaptiveLevel2012(SettingsHelper.ParseBwAdaptiveLevel2012(BwAdaptive2012TextBox.Text));
         }
 
         private void BwAdaptive2012Slider_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
         {
-            UpdateSharedBlackPoint((int)BwAdaptive2012Slider.Value);
+            UpdateSharedBwAdaptiveLevel2012((int)BwAdaptive2012Slider.Value);
         }
 
-        private void UpdateSharedBlackPoint(int threshold)
+        private void UpdateSharedBwAdaptiveLevel2012(int threshold)
         {
             // Only a real change is stored and broadcast, which stops the loop between the
             // controls and the settings event.

@@ -94,15 +94,15 @@ namespace JalvaRex.Panels.Settings
 
 		private void BwThresholdTextBox_LostFocus(object sender, RoutedEventArgs e)
 		{
-			UpdateSharedBlackPoint(SettingsHelper.ParseBwThreshold(BwThresholdTextBox.Text));
+			UpdateSharedBwThreshold(SettingsHelper.ParseBwThreshold(BwThresholdTextBox.Text));
 		}
 
 		private void BwThresholdSlider_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
 		{
-			UpdateSharedBlackPoint((int)BwThresholdSlider.Value);
+			UpdateSharedBwThreshold((int)BwThresholdSlider.Value);
 		}
 
-		private void UpdateSharedBlackPoint(int threshold)
+		private void UpdateSharedBwThreshold(int threshold)
 		{
 			// Only a real change is stored and announced; this also ends the loop when the refresh
 			// sets the slider or text to the value just stored.

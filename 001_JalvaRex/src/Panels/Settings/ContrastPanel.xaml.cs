@@ -46,12 +46,12 @@ namespace JalvaRex.Panels.Settings
         {
             // Update values
 
-            var red = SharedState.Settings.Preview.Image.Contrast.ToString(GS.Logic.OS.Culture.UICulture);
+            var contrast = SharedState.Settings.Preview.Image.Contrast.ToString(GS.Logic.OS.Culture.UICulture);
             // Text is rewritten only when it differs, so the box is left alone while its text
             // already matches.
-            if (ContrastTextBox.Text != red)
+            if (ContrastTextBox.Text != contrast)
             {
-                ContrastTextBox.Text = red;
+                ContrastTextBox.Text = contrast;
             }
 
             // The slider value is truncated to int before comparing. For example 12.7 counts as
@@ -66,12 +66,12 @@ namespace JalvaRex.Panels.Settings
             // Contrast is offered only when ColorMode is in the colour group.
             Visibility = SharedState.Settings.Preview.Image.ColorMode.IsColorGroup() ? Visibility.Visible : Visibility.Collapsed;
 
-            var isReset = SharedState.Settings.Preview.Image.Contrast != SharedState.Settings.Reset.Image.Contrast;
+            var changed = SharedState.Settings.Preview.Image.Contrast != SharedState.Settings.Reset.Image.Contrast;
 
-            ResetButton.Visibility = isReset ? Visibility.Visible : Visibility.Collapsed;
+            ResetButton.Visibility = changed ? Visibility.Visible : Visibility.Collapsed;
 
-            Helpers.FormattingHelper.Update(ContrastLabel, isReset);
-            Helpers.FormattingHelper.Update(ContrastTextBox, isReset);
+            Helpers.FormattingHelper.Update(ContrastLabel, changed);
+            Helpers.FormattingHelper.Update(ContrastTextBox, changed);
         }
 
         private void ContrastTextBox_PreviewTextInput(object sender, TextCompositionEventArgs e)

@@ -81,15 +81,15 @@ namespace JalvaRex.Panels.Settings
 		{
 			// The parsed copy count is passed on as returned; the shared value is only written
 			// when it differs.
-			UpdateSharedPreview(SettingsHelper.ParseCopies(CopiesTextBox.Text));
+			UpdateSharedCopies(SettingsHelper.ParseCopies(CopiesTextBox.Text));
 		}
 
 		private void CopiesSlider_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
 		{
-			UpdateSharedPreview((int)CopiesSlider.Value);
+			UpdateSharedCopies((int)CopiesSlider.Value);
 		}
 
-		private void UpdateSharedPreview(int copies)
+		private void UpdateSharedCopies(int copies)
 		{
 			// Skipping equal values stops the refresh and slider handlers from announcing the same
 			// count repeatedly.

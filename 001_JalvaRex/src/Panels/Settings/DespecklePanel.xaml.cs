@@ -11,7 +11,7 @@ namespace JalvaRex.Panels.Settings
 {
     public partial class DespecklePanel : BaseUpdatingPanel
     {
-        #region Fields (2) 
+        #region Fields (1) 
 
         private readonly TypingAssistant typingAssistant;
 
@@ -104,13 +104,13 @@ namespace JalvaRex.Panels.Settings
             UpdateSharedDespeckle((int)DespeckleSlider.Value);
         }
 
-        private void UpdateSharedDespeckle(int Despeckle)
+        private void UpdateSharedDespeckle(int despeckle)
         {
             // Without this guard, each echo from the controls would resend the update and refresh
             // the preview again.
-            if (SharedState.Settings.Preview.Image.Despeckle != Despeckle)
+            if (SharedState.Settings.Preview.Image.Despeckle != despeckle)
             {
-                SharedState.Settings.Preview.Image.Despeckle = Despeckle;
+                SharedState.Settings.Preview.Image.Despeckle = despeckle;
                 SendSettingsUpdated();
             }
         }

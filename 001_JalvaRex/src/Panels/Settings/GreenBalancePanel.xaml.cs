@@ -41,12 +41,12 @@ namespace JalvaRex.Panels.Settings
 		protected override void OnSettingsUpdated(object sender, EventArgs e)
 		{
 			// Only change if new values
-			string sHor = SharedState.Settings.Preview.Image.Green.ToString(Culture.UICulture);
+			string text = SharedState.Settings.Preview.Image.Green.ToString(Culture.UICulture);
 
 			// Each control is written only when it differs, so updating one does not re-trigger
 			// its own change handler.
-			if (GreenBalanceTextBox.Text != sHor)
-				GreenBalanceTextBox.Text = sHor;
+			if (GreenBalanceTextBox.Text != text)
+				GreenBalanceTextBox.Text = text;
 
 			if ((int)GreenBalanceSlider.Value != SharedState.Settings.Preview.Image.Green)
 				GreenBalanceSlider.Value = SharedState.Settings.Preview.Image.Green;

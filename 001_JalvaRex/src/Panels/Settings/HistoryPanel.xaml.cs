@@ -41,7 +41,7 @@ namespace JalvaRex.Panels.Settings
 
             UpdateHistoryEntries();
 
-            FormattingHelper.Update((ComboBox)HistoryComboBox, false, false);
+            FormattingHelper.Update(HistoryComboBox, false, false);
         }
 
         private void UpdateHistoryEntries()

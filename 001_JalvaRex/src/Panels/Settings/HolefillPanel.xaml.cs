@@ -11,7 +11,7 @@ namespace JalvaRex.Panels.Settings
 {
     public partial class HolefillPanel : BaseUpdatingPanel
     {
-        #region Fields (2) 
+        #region Fields (1) 
 
         private readonly TypingAssistant typingAssistant;
 
@@ -107,13 +107,13 @@ namespace JalvaRex.Panels.Settings
             UpdateSharedHolefill((int)HolefillSlider.Value);
         }
 
-        private void UpdateSharedHolefill(int Holefill)
+        private void UpdateSharedHolefill(int holefill)
         {
             // Same-value updates are dropped here, which breaks the echo between slider, text box
             // and settings events.
-            if (SharedState.Settings.Preview.Image.Holefill != Holefill)
+            if (SharedState.Settings.Preview.Image.Holefill != holefill)
             {
-                SharedState.Settings.Preview.Image.Holefill = Holefill;
+                SharedState.Settings.Preview.Image.Holefill = holefill;
                 SendSettingsUpdated();
             }
         }

@@ -65,7 +65,7 @@ namespace JalvaRex.Panels.Settings
 
 		private void UpdateMediaTypeEntries()
 		{
-			// Run on a different thread to keep the UI responsive
+			// Run on a worker thread; Wait blocks the UI thread until it finishes
 			Task.Run(() =>
 			{
 				// Get the media types from the printer
@@ -136,7 +136,7 @@ namespace JalvaRex.Panels.Settings
 			int index = (int)MediaTypeComboBox.SelectedValue;
 			string mediaType = MediaTypes.Hardcoded[index];
 
-			// Run on a different thread to keep the UI responsive
+			// Run on a worker thread; Wait blocks the UI thread until it finishes
 			if (CurrentMediaType.Hardcoded != mediaType)
 			{
 				Task.Run(() =>

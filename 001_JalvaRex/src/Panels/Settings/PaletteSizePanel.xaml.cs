@@ -13,7 +13,7 @@ namespace JalvaRex.Panels.Settings
 {
     public partial class PaletteSizePanel : BaseUpdatingPanel
     {
-        #region Fields (2) 
+        #region Fields (1) 
 
         private readonly TypingAssistant typingAssistant;
 
@@ -110,13 +110,13 @@ namespace JalvaRex.Panels.Settings
             UpdateSharedPaletteSize((int)PaletteSizeSlider.Value);
         }
 
-        private void UpdateSharedPaletteSize(int PaletteSize)
+        private void UpdateSharedPaletteSize(int paletteSize)
         {
             // The equality guard stops repeated or echoed values from sending another preview
             // update.
-            if (SharedState.Settings.Preview.Image.PaletteSize != PaletteSize)
+            if (SharedState.Settings.Preview.Image.PaletteSize != paletteSize)
             {
-                SharedState.Settings.Preview.Image.PaletteSize = PaletteSize;
+                SharedState.Settings.Preview.Image.PaletteSize = paletteSize;
                 SendSettingsUpdated();
             }
         }

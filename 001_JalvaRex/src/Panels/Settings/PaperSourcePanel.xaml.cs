@@ -39,7 +39,7 @@ namespace JalvaRex.Panels.Settings
         /// </summary>
         protected override void OnSettingsUpdated(object sender, EventArgs e)
         {
-            UpdateSizeEntries();
+            UpdatePaperSourceEntries();
             SelectPaperSource();
             Visibility = Method == PrinterSourceMethod.None ? Visibility.Collapsed : Visibility.Visible;
             Helpers.FormattingHelper.Update(PaperSourceComboBox);
@@ -49,7 +49,7 @@ namespace JalvaRex.Panels.Settings
         /// The printer queries run on a pool thread and are awaited synchronously, so Method,
         /// Source and CurrentSource are all set before the entries are built on the UI thread.
         /// </summary>
-        private void UpdateSizeEntries()
+        private void UpdatePaperSourceEntries()
         {
             Task.Run(() =>
             {
@@ -199,22 +199,22 @@ namespace JalvaRex.Panels.Settings
                     }
                     break;
                 case PrinterSourceMethod.StaticSource:
-                    int hardcoded = (int)PaperSourceComboBox.SelectedValue;
-                    string source2 = Source.Hardcoded[hardcoded];
-                    if (CurrentSource.Hardcoded != source2)
+                    int staticIndex = (int)PaperSourceComboBox.SelectedValue;
+                    string staticSource = Source.Hardcoded[staticIndex];
+                    if (CurrentSource.Hardcoded != staticSource)
                     {
                         Task.Run(() =>
                         {
-                            SharedState.PrinterInterface.StaticPaperSource.SetHardcoded(source2).Wait();
+                            SharedState.PrinterInterface.StaticPaperSource.SetHardcoded(staticSource).Wait();
                         }).Wait();
                     }
 
                     // A static source always means source selection, whatever the index.
                     if (SharedState.Settings.Scan.Printer.MediaSelection != MediaSelectionMethod.Source 
-                        || SharedState.Settings.Scan.Printer.PaperSource != source2)
+                        || SharedState.Settings.Scan.Printer.PaperSource != staticSource)
                     {
                         SharedState.Settings.Scan.Printer.MediaSelection = MediaSelectionMethod.Source;
-                        SharedState.Settings.Scan.Printer.PaperSource = source2;
+                        SharedState.Settings.Scan.Printer.PaperSource = staticSource;
                         SendSettingsUpdated();
                     }
                     break;

@@ -23,7 +23,7 @@ namespace JalvaRex.Panels.Settings
         private PrinterSourceMethod printerSourceMethod = PrinterSourceMethod.None;
         private EnumerationResult<string> printerSources = EnumerationResult<string>.Empty;
         private bool isMediaTypeSupported = false;
-        private EnumerationResult<string> mediaSources = EnumerationResult<string>.Empty;
+        private EnumerationResult<string> mediaTypes = EnumerationResult<string>.Empty;
 
         public PresetSummaryPanel()
         {
@@ -52,11 +52,11 @@ namespace JalvaRex.Panels.Settings
                 // linger.
                 if (isMediaTypeSupported)
                 {
-                    mediaSources = SharedState.PrinterInterface.MediaType.GetEnumeration().Result;
+                    mediaTypes = SharedState.PrinterInterface.MediaType.GetEnumeration().Result;
                 }
                 else
                 {
-                    mediaSources = EnumerationResult<string>.Empty;
+                    mediaTypes = EnumerationResult<string>.Empty;
                 }
                 // MediaName and None leave printerSources empty. The printer group then shows
                 // media selection for MediaName and no paper source line for None.
@@ -85,20 +85,20 @@ namespace JalvaRex.Panels.Settings
                 foreach (var group in summaryTextBlockGroups)
                     group.Foreground = (Brush)ResourceHelper.SettingKeyDisabledForegroundBrush;
             }
-            var temp = new List<Inline>();
+            var inlines = new List<Inline>();
             foreach (var group in summaryTextBlockGroups)
             {
-                temp.Add(group);
-                temp.Add(new Run() {Text = Environment.NewLine});
+                inlines.Add(group);
+                inlines.Add(new Run() {Text = Environment.NewLine});
             }
             // Each group is followed by a newline run, so the last one is a trailing break and is
-            // dropped here. If GetSummary returned no inlines, temp would be empty and
+            // dropped here. If GetSummary returned no inlines, inlines would be empty and
             // RemoveAt(-1) would throw, so this relies on at least one line always being produced;
             // FillImageColorSummary always adds the colour mode line.
-            temp.RemoveAt(temp.Count-1);
+            inlines.RemoveAt(inlines.Count-1);
 
             SummaryTextBlock.Inlines.Clear();
-            SummaryTextBlock.Inlines.AddRange(temp);
+            SummaryTextBlock.Inlines.AddRange(inlines);
         }
 
         // conditional adding of summary items
@@ -428,9 +428,9 @@ namespace JalvaRex.Panels.Settings
                     case PrinterSourceMethod.StaticSource:
                         // The stored paper source is a hardcoded key. It is turned into the
                         // localized text through the enumeration loaded in OnSettingsUpdated.
-                        var sourceHardcoded = printerSources.HardcodedToLocalized(current.PaperSource);
+                        var sourceLocalized = printerSources.HardcodedToLocalized(current.PaperSource);
                         list.Add(
-                            (Strings.PaperSourcePanel_Label + ": " + sourceHardcoded).ToInline(current.PaperSource != preset.PaperSource)
+                            (Strings.PaperSourcePanel_Label + ": " + sourceLocalized).ToInline(current.PaperSource != preset.PaperSource)
                         );
                         break;
                     case PrinterSourceMethod.MediaName:
@@ -445,8 +445,8 @@ namespace JalvaRex.Panels.Settings
                 // media type.
                 if (isMediaTypeSupported && SharedState.Settings.Scan.Printer.MediaSelection == MediaSelectionMethod.Media)
                 {
-                    var mediaTypeHardcoded = mediaSources.HardcodedToLocalized(current.MediaType);
-                    list.Add((Strings.MediaTypePanel_Label + ": " + mediaTypeHardcoded).ToInline(current.MediaType != preset.MediaType));
+                    var mediaTypeLocalized = mediaTypes.HardcodedToLocalized(current.MediaType);
+                    list.Add((Strings.MediaTypePanel_Label + ": " + mediaTypeLocalized).ToInline(current.MediaType != preset.MediaType));
                 }
 
                 list.Add(

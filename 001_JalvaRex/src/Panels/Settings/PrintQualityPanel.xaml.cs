@@ -52,15 +52,15 @@ namespace JalvaRex.Panels.Settings
 		/// <param name="e">The event's args.</param>
 		protected override void OnSettingsUpdated(object sender, EventArgs e)
 		{
-			UpdateSizeEntries();
-			SelectPaperSource();
+			UpdatePrintQualityEntries();
+			SelectPrintQuality();
 
 			FormattingHelper.Update(PrintQualityComboBox, false, false);
 		}
 
-		private void UpdateSizeEntries()
+		private void UpdatePrintQualityEntries()
 		{
-			// Run on a different thread to keep the UI responsive
+			// Run on a worker thread; Wait blocks the UI thread until it finishes
 			Task.Run(() =>
 			{
 				// Get the print qualities from the printer
@@ -81,7 +81,7 @@ namespace JalvaRex.Panels.Settings
 			PrintQualityEntries.SetRange(entries);
 		}
 
-		private void SelectPaperSource()
+		private void SelectPrintQuality()
 		{
 			// Falls back from the saved quality to the printer's current quality, then to the
 			// first entry.
@@ -110,7 +110,7 @@ namespace JalvaRex.Panels.Settings
 			int index = (int)PrintQualityComboBox.SelectedValue;
 			string quality = PrintQualities.Hardcoded[index];
 
-			// Run on a different thread to keep the UI responsive
+			// Run on a worker thread; Wait blocks the UI thread until it finishes
 			if (CurrentPrintQuality.Hardcoded != quality)
 			{
 				Task.Run(() =>

@@ -63,12 +63,12 @@ namespace JalvaRex.Panels.Settings
                 RedBalanceSlider.Value = SharedState.Settings.Preview.Image.Red;
             }
 
-            var isReset = SharedState.Settings.Preview.Image.Red != SharedState.Settings.Reset.Image.Red;
+            var changed = SharedState.Settings.Preview.Image.Red != SharedState.Settings.Reset.Image.Red;
 
-            ResetButton.Visibility = isReset ? Visibility.Visible : Visibility.Collapsed;
+            ResetButton.Visibility = changed ? Visibility.Visible : Visibility.Collapsed;
 
-            Helpers.FormattingHelper.Update(RedBalanceLabel, isReset);
-            Helpers.FormattingHelper.Update(RedBalanceTextBox, isReset);
+            Helpers.FormattingHelper.Update(RedBalanceLabel, changed);
+            Helpers.FormattingHelper.Update(RedBalanceTextBox, changed);
         }
 
         private void RedBalanceTextBox_PreviewTextInput(object sender, TextCompositionEventArgs e)
@@ -85,8 +85,8 @@ namespace JalvaRex.Panels.Settings
 
         private void RedBalanceTextBox_LostFocus(object sender, RoutedEventArgs e)
         {
-            // Text is turned into a value by SettingsHelper.ParseBalance, so range handling
-            // happens there.
+            // Text is turned into a value by SettingsHelper.ParseBalance; the setting clamps it
+            // to range.
             UpdateSharedRed(SettingsHelper.ParseBalance(RedBalanceTextBox.Text));
         }
 

@@ -44,13 +44,13 @@ namespace JalvaRex.Panels.Settings
 		{
 			// Compared as UI-culture text, so the combo text is rewritten only when the number
 			// differs, leaving typing in progress untouched.
-			string sHor = SharedState.Settings.Scan.Scan.Resolution.ToString(Culture.UICulture);
+			string text = SharedState.Settings.Scan.Scan.Resolution.ToString(Culture.UICulture);
 
 			// Only change if new values
-			if (ResolutionComboBox.Text != sHor)
-				ResolutionComboBox.Text = sHor;
+			if (ResolutionComboBox.Text != text)
+				ResolutionComboBox.Text = text;
 
-			// Update settings
+			// Update formatting
 			FormattingHelper.Update(ResolutionComboBox);
 		}
 

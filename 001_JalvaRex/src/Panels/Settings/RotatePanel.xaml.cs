@@ -44,12 +44,12 @@ namespace JalvaRex.Panels.Settings
                 RotationComboBox.SelectedValue = SharedState.Settings.Preview.Image.Rotation;
             }
 
-            var isReset = SharedState.Settings.Preview.Image.Rotation != SharedState.Settings.Reset.Image.Rotation;
+            var changed = SharedState.Settings.Preview.Image.Rotation != SharedState.Settings.Reset.Image.Rotation;
 
-            ResetButton.Visibility = isReset ? Visibility.Visible : Visibility.Collapsed;
+            ResetButton.Visibility = changed ? Visibility.Visible : Visibility.Collapsed;
 
-            Helpers.FormattingHelper.Update(RotationLabel, isReset);
-            Helpers.FormattingHelper.Update(RotationComboBox, isReset);
+            Helpers.FormattingHelper.Update(RotationLabel, changed);
+            Helpers.FormattingHelper.Update(RotationComboBox, changed);
         }
 
         private void RotationComboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)

@@ -57,7 +57,7 @@ namespace JalvaRex.Panels.Settings
 
             // The null item gives the combo box a separator between the search entry and the
             // scanner list.
-            var input = new List<ValueTextEntry<int>>
+            var entries = new List<ValueTextEntry<int>>
             {
                 new ValueTextEntry<int> { Value = (int)SpecialEntry.Search, Text = Properties.Resources.ScannerPanel_SearchEntry },
                 null
@@ -67,17 +67,17 @@ namespace JalvaRex.Panels.Settings
             // SelectScannerEntry can select it by value.
             if (!HasScanner) // Should not happen if scanner provider is used correctly
             {
-                input.Add(new ValueTextEntry<int> { Value = (int)SpecialEntry.NoScanner, Text = Properties.Resources.ScannerPanel_NoScannerFound });
+                entries.Add(new ValueTextEntry<int> { Value = (int)SpecialEntry.NoScanner, Text = Properties.Resources.ScannerPanel_NoScannerFound });
             }
             
             // Scanner entries use their list index as value; the special entries are negative so
             // they can never collide with an index.
             for (int i = 0; i < Scanners.Localized.Count; i++)
             {
-                input.Add(new ValueTextEntry<int> { Value = i, Text = Scanners.Localized[i] });
+                entries.Add(new ValueTextEntry<int> { Value = i, Text = Scanners.Localized[i] });
             }
 
-            ScannerEntries.SetRange(input);
+            ScannerEntries.SetRange(entries);
         }
 
         private void UpdateDemoScannerName()

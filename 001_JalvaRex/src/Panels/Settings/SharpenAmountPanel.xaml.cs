@@ -30,8 +30,8 @@ namespace JalvaRex.Panels.Settings
 
             // Controls
             SharpenAmountSlider.Minimum = SettingsHelper.SharpenAmountMin;
-            // With step 1 the slider only lands on whole numbers, so the int casts below lose
-            // nothing when it is dragged.
+            // The slider does not snap to ticks, so a drag can give fractional values; the int
+            // casts below truncate them.
             SharpenAmountSlider.Maximum = SettingsHelper.SharpenAmountMax;
             SharpenAmountSlider.TickFrequency = 1;
             SharpenAmountSlider.SmallChange = 1;
@@ -110,7 +110,7 @@ namespace JalvaRex.Panels.Settings
         private void SendSettingsUpdated()
         {
             // The label is the sharpen group name plus this panel's label, for example "Sharpen :
-            // Amount". Unlike the other panels, there is no null fallback.
+            // Amount". There is no null fallback.
             SharedState.Update.SendSettingsUpdated(UpdateType.CurrentImage, Properties.Resources.ImageEnhanceGroupPanel_SharpenLabel + " : " + Properties.Resources.SharpenAmountPanel_Label, string.Format("{0}", SharedState.Settings.Preview.Image.SharpenAmount));
         }
     }

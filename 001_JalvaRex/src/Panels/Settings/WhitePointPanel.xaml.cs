@@ -69,18 +69,17 @@ namespace JalvaRex.Panels.Settings
                 && !SharedState.Settings.Preview.Image.ColorMode.IsBwThresholdGroup()
                 ? Visibility.Visible : Visibility.Collapsed;
 
-            var isReset = SharedState.Settings.Preview.Image.WhitePoint != SharedState.Settings.Reset.Image.WhitePoint;
+            var changed = SharedState.Settings.Preview.Image.WhitePoint != SharedState.Settings.Reset.Image.WhitePoint;
 
-            ResetButton.Visibility = isReset ? Visibility.Visible : Visibility.Collapsed;
+            ResetButton.Visibility = changed ? Visibility.Visible : Visibility.Collapsed;
 
-            Helpers.FormattingHelper.Update(WhitePointLabel, isReset);
-            Helpers.FormattingHelper.Update(WhitePointTextBox, isReset);
+            Helpers.FormattingHelper.Update(WhitePointLabel, changed);
+            Helpers.FormattingHelper.Update(WhitePointTextBox, changed);
         }
 
         private void WhitePointTextBox_PreviewTextInput(object sender, TextCompositionEventArgs e)
         {
-            // Unlike the other panels, this one accepts only unsigned integer input, so a minus
-            // sign is rejected.
+            // Only unsigned integer input is accepted, so a minus sign is rejected.
             e.Handled = !e.Text.IsUIntInput();
         }
 
