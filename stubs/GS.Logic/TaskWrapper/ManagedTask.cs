@@ -374,20 +374,6 @@ namespace GS.Logic.TaskWrapper
     }
 
     /// <summary>
-    /// The image in memory as a frozen bitmap (usable on any thread); null when there is none.
-    /// </summary>
-    public ImageSource GetMemoryImage()
-    {
-      RasterImage image;
-      lock (sync)
-      {
-        image = memory;
-      }
-
-      return image?.ToBitmap();
-    }
-
-    /// <summary>
     /// The image in memory read and filtered as a memory transfer with these options would give it,
     /// as a frozen bitmap; the image in memory stays as it is. Null when there is none.
     /// </summary>
